@@ -1,0 +1,12 @@
+namespace BRITEZA.Foundation.GDI
+{
+	/// <summary>
+	/// Holds no state or members.
+	/// </summary>
+	internal class GraphColorTheme
+	{
+		public GraphColorTheme()
+		{
+		}
+	}
+}

@@ -1,0 +1,110 @@
+using System;
+using System.Collections;
+using System.Threading;
+using System.Timers;
+
+namespace BRITEZA.Foundation.Memory
+{
+    /// <summary>
+    /// Base for pools; the Hashtables are static, so every derived pool shares one set of objects.
+    /// </summary>
+    public abstract class ObjectPool
+	{
+		private long _LastCheckOut;
+		private System.Timers.Timer _Timer = new System.Timers.Timer();
+		/// <summary>
+		/// Idle objects older than 30 seconds are expired on each timer tick.
+		/// </summary>
+		private long _GARBAGE_INTERVAL = 30000; // 30 sec
+		static Hashtable Locked;
+		static Hashtable unLocked;
+		protected ObjectPool() {
+			_LastCheckOut = DateTime.Now.Ticks;
+			_Timer.Enabled = true;
+			_Timer.Interval = _GARBAGE_INTERVAL;
+			_Timer.Elapsed += new ElapsedEventHandler(this.CollectGarbage);
+		}
+
+		public object GetObjectFromPool() {
+			long now = DateTime.Now.Ticks;
+			_LastCheckOut = now;
+
+			object obj = null;
+
+			lock (this) {
+				try {
+					// Removing during foreach throws on the next step; the catch below swallows it
+					// and a new object is created.
+					foreach (DictionaryEntry de in unLocked) {
+						obj = de.Key; 
+						if (IsValidate(obj)) {
+							unLocked.Remove(obj);
+							// Key is the object and value the checkout time in ticks.
+							Locked.Add(obj , now);
+							return obj;
+						}
+						else {
+							unLocked.Remove(obj);
+							Expire(obj);
+							obj = null;
+						}
+					}
+				}catch (Exception) {
+					
+				}
+
+				obj = CreateOneObject();
+				Locked.Add(obj , now);
+			}
+
+			return obj;
+		}
+
+		protected abstract object CreateOneObject();
+		protected abstract bool IsValidate(object obj);
+		protected abstract void Expire(object obj);
+
+		/// <summary>
+		/// Null is ignored.
+		/// </summary>
+		public void ReturnObjectToPool(object obj) {
+			if (obj != null) {
+				lock (this) {
+					Locked.Remove(obj);
+					unLocked.Add(obj , DateTime.Now.Ticks);
+				}
+			}
+		}
+
+		private void CollectGarbage(object sender , System.Timers.ElapsedEventArgs ea) {
+			object obj;
+			IDictionaryEnumerator it;
+
+			lock (this) {
+				long now = DateTime.Now.Ticks;
+
+				it = unLocked.GetEnumerator();
+
+				try {
+					while (it.MoveNext()) {
+						obj = it.Key;
+						// Removing here also invalidates the enumerator, so at most one object is
+						// expired per tick.
+						if (now - (long)unLocked[obj] > _GARBAGE_INTERVAL * TimeSpan.TicksPerMillisecond) {
+							unLocked.Remove(obj);
+							Expire(obj);
+							obj = null;
+						}
+					}
+				}catch (Exception) {
+					
+				}
+			}
+		}
+
+		static ObjectPool() {
+			Locked = Hashtable.Synchronized(new Hashtable());
+			unLocked = Hashtable.Synchronized(new Hashtable());
+		}
+	}
+}

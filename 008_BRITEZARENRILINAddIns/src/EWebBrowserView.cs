@@ -1,0 +1,46 @@
+using System;
+using System.Windows.Forms;
+
+namespace BRITEZA.RENRILIN.AddIns
+{
+    public partial class EWebBrowserView : Form
+    {
+        private System.Drawing.Point p = System.Drawing.Point.Empty;
+        private EWebBrowserComponent ebc;
+        private string url;
+
+        public EWebBrowserView(string url, System.Drawing.Size size, string title)
+        {
+            InitializeComponent();
+            this.ebc = new EWebBrowserComponent();
+            this.Controls.Add(this.ebc);
+            this.ebc.Dock = DockStyle.Fill;
+            this.url = url;
+            this.Size = size;
+            this.Text = title;
+        }
+
+        public void SetStartLocation()
+        {
+            this.StartPosition = FormStartPosition.CenterParent;
+            this.ebc.ScrollBarsEnabled = true;
+        }
+
+        protected override void OnLoad(EventArgs e)
+        {
+            base.OnLoad(e);
+
+            if (!p.IsEmpty)
+            {
+                this.Location = p;
+            }
+            ebc.Navigate(url);
+        }
+
+        public void Show(System.Drawing.Point location, IWin32Window owner)
+        {
+            this.p = location;
+            base.Show(owner);
+        }
+    }
+}
