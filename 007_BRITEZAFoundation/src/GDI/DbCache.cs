@@ -13,14 +13,14 @@ namespace BRITEZA.Foundation.GDI
 		public int SpaceWidth;
 	}
 	/// <summary>
-	/// Fixed table of 26 zoom steps, indexes 0 to 25, from narrowest to widest.
+	/// Fixed table of 27 zoom steps, indexes 0 to 26, from narrowest to widest.
 	/// </summary>
 	public class ZoomFactorValue
 	{
 		ZoomFactorDataItem ItemNull;
 
 		/// <summary>
-		/// Keys run 0 to 25 with no gaps, so the key is also the position.
+		/// Keys run 0 to 26 with no gaps, so the key is also the position.
 		/// </summary>
 		private Dictionary<int , ZoomFactorDataItem> ZoomFactor = new Dictionary<int , ZoomFactorDataItem>();
 		public ZoomFactorValue() {
@@ -66,7 +66,7 @@ namespace BRITEZA.Foundation.GDI
 			ZoomFactor.Add(i , item);
 
 
-			// From here the candle widens too: 2 at step 10 up to 40 at step 25.
+			// From here the candle widens too: 2 at step 9 up to 40 at step 26.
 			item.CandleWidth = 2;
 			item.SpaceWidth = 10;
 			i++;//10
