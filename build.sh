@@ -7,17 +7,14 @@ dotnet build BRITEZA.slnx -nologo -v q
 [ "${1:-}" = test ] || exit 0
 export MONO_IOMAP=all
 status=0 passed=0 failed=0
-for proj in tests/*/*.Tests.csproj; do
+for proj in $(grep -o 'tests/[^"]*\.Tests\.csproj' BRITEZA.slnx); do
     name=$(basename "$proj" .csproj)
     log="$(pwd)/bin/$name.log"
     (cd "$(dirname "$proj")/bin/Debug" && xvfb-run -a mono xunit.console.exe "$name.dll" -noappdomain -nologo) | tee "$log" || status=1
-    line=$(grep -E "^ +$name +Total:" "$log" || echo "Total: 0, Errors: 1, Failed: 1")
-    total=$(echo "$line" | sed -E 's/.*Total: ([0-9]+).*/\1/')
-    errors=$(echo "$line" | sed -E 's/.*Errors: ([0-9]+).*/\1/')
-    fail=$(echo "$line" | sed -E 's/.*Failed: ([0-9]+).*/\1/')
-    skip=$(echo "$line" | sed -E 's/.*Skipped: ([0-9]+).*/\1/')
-    passed=$((passed + total - fail - skip))
-    failed=$((failed + fail + errors))
+    line=$(grep -E "^ +$name +Total:" "$log") || line="Total: 0, Errors: 1, Failed: 1, Skipped: 0"
+    set -- $(echo "${line#*Total:}" | tr -cs '0-9' ' ')
+    passed=$((passed + $1 - $3 - $4))
+    failed=$((failed + $2 + $3))
 done
 [ "$failed" -eq 0 ] || status=1
 echo "tests: $passed passed, $failed failed"

@@ -503,11 +503,8 @@ namespace ZenvaDex
                     if (adjust_index != 0)
                         for (int j = adjust_index - 1; j >= 0; j--)
                         {
-                            // Each item starts again from the raw kd values, not from the adjusted
-                            // lists, so only the last matching item's adjustment survives in the
-                            // output lists for bars it covers.
-                            float open = kd.opens[j], high = kd.highs[j], low = kd.lows[j], close = kd.closes[j];
-                            float vol = kd.vols[j];
+                            float open = openslist[j], high = highslist[j], low = lowslist[j], close = closeslist[j];
+                            float vol = volslist[j];
                             // The order is fixed: subtract the cash bonus, then the rights issue,
                             // then the share ratio. Changing the order changes the result.
                             if (stockBonus.Items[i].Bonus != 0)
@@ -759,13 +756,14 @@ namespace ZenvaDex
                 // 最后不足一周或一月的数据
                 int endNum = dayK.highs.Length - 1;
                 float preClose = dayK.closes[endNum];
+                tempVol = dayK.vols[endNum];
+                tempAmount = dayK.amounts[endNum];
                 //倒序计算周月数据
                 //index从最后一天减去1开始遍历
                 for (int index = dayK.highs.Length - 2; index >= 0; index--)
                 {
-                    // Volume and amount are added before the boundary check, and they are not
-                    // reset when a bar closes, so the totals run on across bars. The newest day's
-                    // volume is never added.
+                    // Volume and amount are added before the boundary check, so a bar that closes
+                    // at index + 1 leaves this day's share to the next bar.
                     tempVol += dayK.vols[index];
                     tempAmount += dayK.amounts[index];
                     // 遍历每一天
@@ -791,6 +789,8 @@ namespace ZenvaDex
                                 vollist2.Insert(0, tempVol);
                                 amountlist2.Insert(0, tempAmount);
                                 datelist2.Insert(0, tempLng);
+                                tempVol = 0;
+                                tempAmount = 0;
                                 if (index - 1 >= 0)
                                 {
                                     // 从前一天当作起点
@@ -811,13 +811,15 @@ namespace ZenvaDex
                                     highslist2.Insert(0, dayK.highs[maxHigh]);
                                     lowslist2.Insert(0, dayK.lows[minLow]);
                                 }
-                                openslist2.Insert(0, dayK.opens[index]);
+                                openslist2.Insert(0, dayK.opens[index + 1]);
                                 closeslist2.Insert(0, preClose);
-                                vollist2.Insert(0, tempVol);
-                                amountlist2.Insert(0, tempAmount);
+                                vollist2.Insert(0, tempVol - dayK.vols[index]);
+                                amountlist2.Insert(0, tempAmount - dayK.amounts[index]);
                                 datelist2.Insert(0, tempLng);
 
                                 endNum = index;
+                                tempVol = dayK.vols[index];
+                                tempAmount = dayK.amounts[index];
                                 preClose = dayK.closes[index];
                                 tempLng = dayK.dates[index];
                                 preDate = Utility.Long2DateTime(tempLng);
@@ -841,11 +843,13 @@ namespace ZenvaDex
                                     }
                                     openslist2.Insert(0, dayK.opens[index + 1]);
                                     closeslist2.Insert(0, preClose);
-                                    vollist2.Insert(0, tempVol);
-                                    amountlist2.Insert(0, tempAmount);
+                                    vollist2.Insert(0, tempVol - dayK.vols[index]);
+                                    amountlist2.Insert(0, tempAmount - dayK.amounts[index]);
                                     datelist2.Insert(0, tempLng);
 
                                     endNum = index;
+                                    tempVol = dayK.vols[index];
+                                    tempAmount = dayK.amounts[index];
                                     preClose = dayK.closes[index];
                                     // 从下一天当作起点
                                     tempLng = dayK.dates[index];
@@ -869,11 +873,13 @@ namespace ZenvaDex
                                 }
                                 openslist2.Insert(0, dayK.opens[index + 1]);
                                 closeslist2.Insert(0, preClose);
-                                vollist2.Insert(0, tempVol);
-                                amountlist2.Insert(0, tempAmount);
+                                vollist2.Insert(0, tempVol - dayK.vols[index]);
+                                amountlist2.Insert(0, tempAmount - dayK.amounts[index]);
                                 datelist2.Insert(0, tempLng);// 日期
 
                                 endNum = index;
+                                tempVol = dayK.vols[index];
+                                tempAmount = dayK.amounts[index];
                                 preClose = dayK.closes[index];
                                 // 从下一天当作起点
                                 tempLng = dayK.dates[index];
@@ -912,11 +918,13 @@ namespace ZenvaDex
                                 }
                                 openslist2.Insert(0, dayK.opens[index + 1]);
                                 closeslist2.Insert(0, preClose);
-                                vollist2.Insert(0, tempVol);
-                                amountlist2.Insert(0, tempAmount);
+                                vollist2.Insert(0, tempVol - dayK.vols[index]);
+                                amountlist2.Insert(0, tempAmount - dayK.amounts[index]);
                                 datelist2.Insert(0, tempLng);
 
                                 endNum = index;
+                                tempVol = dayK.vols[index];
+                                tempAmount = dayK.amounts[index];
                                 preClose = dayK.closes[index];
                                 // 从下一天当作起点
                                 tempLng = dayK.dates[index];
@@ -1002,14 +1010,12 @@ namespace ZenvaDex
             List<float> aList = new List<float>();
             List<long> dList = new List<long>();
 
-            // The first bar's volume and amount are seeded here and then added again in the loop,
-            // so the first group counts bar 0 twice.
             float high = min5K.highs[0];
             float low = min5K.lows[0];
             float open = min5K.opens[0];
             float close = min5K.closes[0];
-            float vol = min5K.vols[0];
-            float amount = min5K.amounts[0];
+            float vol = 0;
+            float amount = 0;
             long date = min5K.dates[0];
 
             int count = 0;//几根线一个计数器
@@ -1052,7 +1058,7 @@ namespace ZenvaDex
                 }
                 // A 9:35 bar starts a new session group and drops any partial group left from the
                 // day before.
-                if (min5K.dates[i] % 10000000 == 935 && count != 1)
+                if (min5K.dates[i] % 10000 == 935 && count != 1)
                 {
                     // 9点35分开盘新的n根线
                     high = min5K.highs[i];
@@ -1094,8 +1100,8 @@ namespace ZenvaDex
                     low = min5K.lows[i + 1];
                     open = min5K.opens[i + 1];
                     close = min5K.closes[i + 1];
-                    vol = min5K.vols[i + 1];
-                    amount = min5K.amounts[i + 1];
+                    vol = 0;
+                    amount = 0;
                     date = min5K.dates[i + 1];
                     count = 0;
                 }
@@ -1160,15 +1166,14 @@ namespace ZenvaDex
                     var dataLength = BitConverter.ToInt32(buffer, 0);
                     data = new byte[dataLength];
 
-                    for (; ; )
+                    for (int offset = 0; ; )
                     {
-                        // Each read writes at offset 0 again, so this depends on one Read call
-                        // filling the whole buffer. Later reads then only return 0.
-                        int readCount = gzipStream.Read(data, 0, data.Length);
+                        int readCount = gzipStream.Read(data, offset, data.Length - offset);
                         if (readCount == 0)
                         {
                             break;
                         }
+                        offset += readCount;
                     }
                 }
             }
@@ -1302,13 +1307,14 @@ namespace ZenvaDex
                     var dataLength = BitConverter.ToInt32(buffer, 0);
                     data = new byte[dataLength];
 
-                    for (; ; )
+                    for (int offset = 0; ; )
                     {
-                        int readCount = gzipStream.Read(data, 0, data.Length);
+                        int readCount = gzipStream.Read(data, offset, data.Length - offset);
                         if (readCount == 0)
                         {
                             break;
                         }
+                        offset += readCount;
                     }
                 }
             }

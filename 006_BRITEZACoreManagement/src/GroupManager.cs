@@ -189,7 +189,7 @@ namespace BRITEZA.CoreManagement
             // the register, and nodes of any other type are neither kept nor removed.
             if (node.NodeType == GroupNodeType.ManageLevel1 || node.NodeType == GroupNodeType.Predefined)
             {
-                for (int i = 0; i <node.Children.Count; i++)
+                for (int i = node.Children.Count - 1; i >= 0; i--)
                 {
                     IGroupNode child = node.Children[i];
                     TraverseIdxNode(child, list);
@@ -211,7 +211,7 @@ namespace BRITEZA.CoreManagement
         {
             if (node.NodeType == GroupNodeType.ManageLevel1 || node.NodeType == GroupNodeType.Predefined)
             {
-                for (int i = 0; i < node.Children.Count; i++)
+                for (int i = node.Children.Count - 1; i >= 0; i--)
                 {
                     IGroupNode child = node.Children[i];
                     TraverseStyNode(child, list);

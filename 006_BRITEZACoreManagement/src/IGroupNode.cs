@@ -19,7 +19,8 @@ namespace BRITEZA.CoreManagement
         /// <summary>
         /// 预定义
         /// </summary>
-        Predefined
+        Predefined,
+        ManageLevel1 = Dir
     }
 
     /// <summary>

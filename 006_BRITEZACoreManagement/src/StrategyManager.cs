@@ -311,8 +311,8 @@ namespace BRITEZA.CoreManagement
 
         }
         /// <summary>
-        /// Refuses to overwrite an existing file. The return value is false on every path. A
-        /// successful write only shows up as the name being added to evaluationResultList.
+        /// Refuses to overwrite an existing file. Returns true only when the file was written; the
+        /// name is then added to evaluationResultList.
         /// </summary>
         public bool SaveEvaluationResult(string filename, EvaluationResult result)
         {
@@ -327,11 +327,12 @@ namespace BRITEZA.CoreManagement
             if (File.Exists(path))
                 return false;
 
-            if (Utility.SerializeObject(path, result))
+            bool saved = Utility.SerializeObject(path, result);
+            if (saved)
                 evaluationResultList.Add(filename);
             
             
-            return false;
+            return saved;
         }
         public EvaluationResult LoadEvaluationResultByFileName(string filename)
         {
@@ -360,9 +361,9 @@ namespace BRITEZA.CoreManagement
             for (int i = 0; i < files.Length; i++)
             {
                 string temp = files[i];
-                // Strips ".est" but keeps the full directory path. The result is therefore not the
-                // bare name that the load and delete methods expect.
-                evaluationResultList.Add(temp.Substring(0, temp.Length - 4));
+                // Keeps the bare name, without the folder and ".est", as the load and delete
+                // methods expect.
+                evaluationResultList.Add(Path.GetFileNameWithoutExtension(temp));
             }
         }
         public bool DeleteSavedEvaluationResult(string filename)
@@ -395,8 +396,8 @@ namespace BRITEZA.CoreManagement
             for (int i = 0; i < files.Length; i++)
             {
                 string temp = files[i];
-                // Strips ".sec" but keeps the full directory path.
-                sectorList.Add(temp.Substring(0, temp.Length - 4));
+                // Keeps the bare name, without the folder and ".sec".
+                sectorList.Add(Path.GetFileNameWithoutExtension(temp));
             }
         }
         /// <summary>
