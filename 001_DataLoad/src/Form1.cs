@@ -31,9 +31,9 @@ namespace DataLoad
 
         public Form1()
         {
-            serverList.Add("tcp://203.0.113.10:80/DataDownload");//北京服务器
-            serverList.Add("tcp://203.0.113.11:80/DataDownload");//上海服务器
-            serverList.Add("tcp://203.0.113.12:80/DataDownload");//广东服务器
+            serverList.Add(System.Configuration.ConfigurationManager.AppSettings["北京"] ?? "tcp://203.0.113.10:80/DataDownload");//北京服务器
+            serverList.Add(System.Configuration.ConfigurationManager.AppSettings["上海"] ?? "tcp://203.0.113.11:80/DataDownload");//上海服务器
+            serverList.Add(System.Configuration.ConfigurationManager.AppSettings["广东"] ?? "tcp://203.0.113.12:80/DataDownload");//广东服务器
             InitializeComponent();
 
             this.ImeMode = ImeMode.KatakanaHalf;
@@ -299,7 +299,7 @@ namespace DataLoad
             }
 
             string localpath = System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory,
-                                    "data\\" + fullpath + "\\" + stockinfo.StockCode.ToString() + "\\");
+                                    "Data\\" + fullpath + "\\" + stockinfo.StockCode.ToString() + "\\");
 
             if (!Directory.Exists(localpath))
                 Directory.CreateDirectory(localpath);
@@ -409,7 +409,7 @@ namespace DataLoad
             }
 
             string localpath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory,
-                                    "data\\" + fullpath + "\\" + stockinfo.StockCode.ToString() + "\\");
+                                    "Data\\" + fullpath + "\\" + stockinfo.StockCode.ToString() + "\\");
 
             if (!Directory.Exists(localpath))
                 Directory.CreateDirectory(localpath);
@@ -488,7 +488,7 @@ namespace DataLoad
                             break;
                     }
 
-                    localpath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "data\\" + markettype + "\\" + item.StockCode.ToString() + "\\");
+                    localpath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Data\\" + markettype + "\\" + item.StockCode.ToString() + "\\");
 
                     if (!Directory.Exists(localpath))
                         continue;
