@@ -32,6 +32,7 @@ namespace BRITEZA.RENRILIN.AddIns
 
             if (!p.IsEmpty)
             {
+                this.StartPosition = FormStartPosition.Manual; //Mono在OnLoad之后才按StartPosition居中
                 this.Location = p;
             }
             ebc.Navigate(url);

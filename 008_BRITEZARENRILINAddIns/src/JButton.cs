@@ -22,14 +22,14 @@ namespace BRITEZA.RENRILIN.AddIns
             {
                 this.BackColor = System.Drawing.Color.Black;
                 this.ForeColor = System.Drawing.Color.WhiteSmoke;
-                this.Font = new System.Drawing.Font(this.Font, System.Drawing.FontStyle.Bold);
+                if (!this.Font.Bold) this.Font = new System.Drawing.Font(this.Font, System.Drawing.FontStyle.Bold);
             }
             else
             {
                 this.BackColor = System.Drawing.Color.FromArgb(86, 136, 190);
                 //"FBB102"
                 this.ForeColor = System.Drawing.Color.FromArgb(int.Parse("fbb102", System.Globalization.NumberStyles.HexNumber));
-                this.Font = new System.Drawing.Font(this.Font, System.Drawing.FontStyle.Regular);
+                if (this.Font.Style != System.Drawing.FontStyle.Regular) this.Font = new System.Drawing.Font(this.Font, System.Drawing.FontStyle.Regular);
             }
         }
 

@@ -350,6 +350,7 @@ namespace BRITEZA.RENRILIN.AddIns
                 url = string.Format("http://203.0.113.25:8080/freeversion/quickwinsz_login.shtml?userId={0}&&sysId={1}", "TRIAL_USER_ID", UserAgentManager.LoadAgentID());
             else
                 url = string.Format("http://203.0.113.25:8080/freeversion/quickwinsz_login.shtml?userId={0}&&sysId={1}", remoting.Identity.UserID, UserAgentManager.LoadAgentID());
+            url = url.Replace("http://203.0.113.25:8080", System.Configuration.ConfigurationManager.AppSettings["SMSServer"] ?? "http://203.0.113.25:8080");
             webBrowser.Navigate(url);
         }
 
