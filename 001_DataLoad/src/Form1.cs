@@ -506,8 +506,11 @@ namespace DataLoad
                     }
                 }
 
-                Directory.Delete(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Data"), true);
-                Directory.CreateDirectory(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Data"));
+                if (!StopClearLocalData)
+                {
+                    Directory.Delete(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Data"), true);
+                    Directory.CreateDirectory(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Data"));
+                }
             }
             catch { }
             finally

@@ -953,6 +953,23 @@ namespace ZenvaDex
                             break;
                     }
                 }
+                // 最早不足一周、一月或一年的数据：0到endNum尚未输出时补上
+                if (datelist2.Count == 0 || datelist2[0] != tempLng)
+                {
+                    int thisHigh = 0;
+                    int thisLow = 0;
+                    GetHLPriceIndex(dayK, 0, endNum, out thisHigh, out thisLow);
+                    if (thisHigh >= 0 && thisLow >= 0)
+                    {
+                        highslist2.Insert(0, dayK.highs[thisHigh]);
+                        lowslist2.Insert(0, dayK.lows[thisLow]);
+                    }
+                    openslist2.Insert(0, dayK.opens[0]);
+                    closeslist2.Insert(0, preClose);
+                    vollist2.Insert(0, tempVol);
+                    amountlist2.Insert(0, tempAmount);
+                    datelist2.Insert(0, tempLng);
+                }
                 HistoryKData k = new HistoryKData(dayK.Stock, dayK.bonusType, ktype,
                     highslist2.ToArray(),
                     openslist2.ToArray(),

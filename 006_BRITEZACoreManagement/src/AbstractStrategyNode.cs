@@ -173,7 +173,7 @@ namespace BRITEZA.CoreManagement
                 strBuilder.Append(s);
                 strBuilder.Append('"');
             }
-            int leftBraceIndex = strBuilder.Length - 2;
+            int leftBraceIndex = strBuilder.Length - 1;
 
             // Datatype 0 (daily) and any value outside 1 to 7 leave the quoted name without a
             // suffix.

@@ -28,7 +28,7 @@ namespace BRITEZA.RENRILIN.AddIns
             {
                 this.BackColor = System.Drawing.Color.FromArgb(86, 136, 190);
                 //"FBB102"
-                this.ForeColor = System.Drawing.Color.FromArgb(int.Parse("fbb102", System.Globalization.NumberStyles.HexNumber));
+                this.ForeColor = System.Drawing.Color.FromArgb(int.Parse("fffbb102", System.Globalization.NumberStyles.HexNumber));
                 if (this.Font.Style != System.Drawing.FontStyle.Regular) this.Font = new System.Drawing.Font(this.Font, System.Drawing.FontStyle.Regular);
             }
         }

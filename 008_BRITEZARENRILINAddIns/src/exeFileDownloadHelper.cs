@@ -26,6 +26,8 @@ namespace BRITEZA.RENRILIN.AddIns
             string path = AppDomain.CurrentDomain.BaseDirectory + "Data\\Magazine\\";
             Directory.CreateDirectory(path);
 
+            //先下载到临时文件，成功后才替换缓存的文件
+            string temp = path + fileName + ".tmp";
             client = new WebClient();
             client.DownloadFileCompleted += delegate(object sender, AsyncCompletedEventArgs e)
             {
@@ -37,10 +39,17 @@ namespace BRITEZA.RENRILIN.AddIns
                     WebException we = e.Error as WebException;
                     result = we != null && (we.Status == WebExceptionStatus.ConnectFailure || we.Status == WebExceptionStatus.NameResolutionFailure) ? "error" : "failed";
                 }
+                if (result == fileName)
+                {
+                    File.Delete(path + fileName);
+                    File.Move(temp, path + fileName);
+                }
+                else
+                    File.Delete(temp);
                 if (DownLoadCompleted != null)
                     DownLoadCompleted(this, new DataEventArgs<string>(result));
             };
-            client.DownloadFileAsync(new Uri(url), path + fileName);
+            client.DownloadFileAsync(new Uri(url), temp);
         }
     }
 }

@@ -85,10 +85,13 @@ namespace AddIns.Tests
                     Host.Call(view, "TryOpen", "missing.exe");
                     Host.Pump(() => boxes.Texts.Count == 2);
                     Host.SetAppSetting("DHQUrl", "http://127.0.0.1:" + FreePort() + "/dhq/");
-                    Host.Call(view, "TryOpen", "dhq_b.exe");
+                    // server down: the cache can't be confirmed, and the failed download leaves it as it was
+                    Host.Call(view, "TryOpen", "dhq_a.exe");
                     Host.Pump(() => boxes.Texts.Count == 3);
                     Assert.Equal(new[] { "文件打开失败", "文件下载失败，请稍后重试", "连接服务器失败，请稍后重试" }, boxes.Texts);
                     Assert.Equal(2, Host.Runs(marker));
+                    Assert.Equal(program, File.ReadAllBytes(magazine + "dhq_a.exe"));
+                    Assert.Equal(new[] { magazine + "dhq_a.exe" }, Directory.GetFiles(magazine));
                 }
             }
             finally

@@ -110,7 +110,7 @@ namespace AddIns.Tests
                 Assert.True(button.Font.Bold);
                 button.Checked = false;
                 Assert.Equal(Color.FromArgb(86, 136, 190), button.BackColor);
-                Assert.Equal(0xfbb102, button.ForeColor.ToArgb() & 0xffffff);
+                Assert.Equal(unchecked((int)0xfffbb102), button.ForeColor.ToArgb());
                 Assert.False(button.Font.Bold);
             }
         }

@@ -50,9 +50,10 @@ namespace BRITEZA.CoreManagement.Tests
             return (int)(Utility.Long2DateTime(d) - new DateTime(2024, 1, 1)).TotalDays;
         }
 
-        // 32-byte MktData records; high and low lie 0.5 around the close.
-        static void WriteBars(string market, string code, Func<int, float> close, int skip)
+        // 32-byte MktData records on D(i), or on the given dates; high and low lie 0.5 around the close.
+        public static void WriteBars(string market, string code, Func<int, float> close, int skip, Func<int, long> date = null)
         {
+            date = date ?? D;
             string dir = Dir + "Data/" + market + "/" + code + "/";
             Directory.CreateDirectory(dir);
             using (BinaryWriter w = new BinaryWriter(File.Create(dir + market + code + ".dat")))
@@ -61,7 +62,7 @@ namespace BRITEZA.CoreManagement.Tests
                 {
                     if (i == skip) continue;
                     int c = (int)Math.Round(close(i) * 100);
-                    w.Write(D(i)); w.Write(c); w.Write(c + 50); w.Write(c - 50); w.Write(c); w.Write(1000f); w.Write(c * 10f);
+                    w.Write(date(i)); w.Write(c); w.Write(c + 50); w.Write(c - 50); w.Write(c); w.Write(1000f); w.Write(c * 10f);
                 }
             }
         }

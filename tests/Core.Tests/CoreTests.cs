@@ -255,6 +255,22 @@ namespace BRITEZA.CoreManagement.Tests
         }
 
         [Fact]
+        public void WeeklyConditionSignalsOnDailyBarsWhereItsWeekCrosses()
+        {
+            // SH 600016: weekdays from Monday 2024-01-01, six weeks closing at 10, 14, 11, 16, 12, 18;
+            // the weekly MA2 is NaN, 12, 12.5, 13.5, 14, 15, so the weekly close crosses it in weeks 4 and 6.
+            float[] weekly = { 10, 14, 11, 16, 12, 18 };
+            WriteBars("sh", "600016", i => weekly[i / 5], -1, i => Utility.DateTime2Long(new DateTime(2024, 1, 1).AddDays(i / 5 * 7 + i % 5)));
+            Assert.Equal("", Core.GetSimpleIndexManager().ComplieIndex(Formula("W_MA", "M:MA(CLOSE,2);"), true));
+            Strategy s = new Strategy { StrategyName = "S_WEEK", BuyerNode = And(new Condition2Node(0, 1, "CLOSE", 0, "W_MA.M")), SellerNode = new LogicNode() };
+            Assert.Equal("(CROSS(\"CLOSEWEEK\", \"W_MA.MWEEK\"))", s.GetBuyerIndexText());
+            IStrategyManager m = Core.GetStrategyManager();
+            m.AddStrategy(s);
+            StrategyResult r = m.GetStrategyResultByStockInfo(Stock(MarketType.SH, "600016"), "S_WEEK", DATA_TYPE.DAY);
+            Assert.Equal(new[] { 202401220000, 202402050000 }, r.SelectedDates.BuyerDates.Select(b => b.BuyerDate));
+        }
+
+        [Fact]
         public void EvaluationCountsSignalsAndResultsAreSavedByBareName()
         {
             IStrategyManager m = Core.GetStrategyManager();

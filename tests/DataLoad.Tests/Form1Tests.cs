@@ -101,11 +101,14 @@ namespace DataLoad.Tests
                 Assert.Equal(new[] { "确定要清除本地数据吗？", "清除完成。" }, H.Click(f, "btnClearLocalData"));
                 Assert.Empty(Directory.GetFileSystemEntries(H.Dir + "Data"));
 
-                // 取消 while clearing: the click is posted when the clear starts and runs in its loop
+                // 取消 while clearing: the click is posted when the clear starts and runs in its loop,
+                // before any stock is reached, so every file stays
+                H.Download(f);
                 Label hint = H.Get<Label>(f, "lblDownloadInfo");
                 hint.TextChanged += delegate { if (hint.Text == "正在清除本地数据...") f.BeginInvoke((MethodInvoker)H.Get<Button>(f, "btnStop").PerformClick); };
                 Assert.Equal(new[] { "确定要清除本地数据吗？" }, H.Click(f, "btnClearLocalData"));
                 Assert.Equal("用户取消清除数据。", hint.Text);
+                Assert.All(Stocks, s => Assert.True(File.Exists(H.DayFile(s))));
             }
         }
 

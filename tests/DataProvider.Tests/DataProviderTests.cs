@@ -82,6 +82,23 @@ namespace ZenvaDex.Tests
                 Near(new float[] { 100, 220 }, p.GetQuoteData(SPDB, "amount", raw, t, 0, 0));
                 Near(new float[] { 20, 42 }, p.GetQuoteData(SPDB, "high", raw, t, 0, 0));
             }
+            // the oldest period is kept: a first week from a Wednesday, a first month and year of one bar
+            Func<DATA_TYPE, long[], HistoryKData> convert = (t, dates) =>
+            {
+                HistoryKData m = TestData.Min5(SPDB, dates.Select(d => d * 10000).ToList());
+                return DataProvider.GetOtherKlineData(new HistoryKData(SPDB, raw, DATA_TYPE.DAY, m.highs, m.opens, m.lows, m.closes, m.vols, m.amounts, m.dates), t);
+            };
+            HistoryKData w = convert(DATA_TYPE.WEEK, new long[] { 20231227, 20231228, 20231229, 20240102, 20240103 });
+            Assert.Equal(new long[] { 202312290000, 202401030000 }, w.dates);
+            Assert.Equal(new float[] { 0, 2.5f, 3, -1, 3, 30 }, new[] { w.opens[0], w.closes[0], w.highs[0], w.lows[0], w.vols[0], w.amounts[0] });
+            foreach (DATA_TYPE t in new[] { DATA_TYPE.WEEK, DATA_TYPE.MONTH, DATA_TYPE.YEAR })
+            {
+                HistoryKData k = convert(t, new long[] { 20231229, 20240102, 20240103 });
+                Assert.Equal(new long[] { 202312290000, 202401030000 }, k.dates);
+                Assert.Equal(new float[] { 0, 1 }, k.opens);
+                Assert.Equal(new float[] { 0.5f, 2.5f }, k.closes);
+                Assert.Equal(new float[] { 1, 2 }, k.vols);
+            }
 
             // 5-minute bars: one left over from 15:00 the day before, then a whole day;
             // the 09:35 bar starts the day afresh

@@ -76,16 +76,7 @@ namespace BRITEZA.IndexCenterCore
 
         internal static IndexResultSet Compute(StockInfo stock, ComplieUnit unit, List<float> paras, StockBonusType bonusType, DATA_TYPE type, long beginDate, long endDate, bool useRealTime)
         {
-            Context c = new Context();
-            c.Stock = stock;
-            c.Bonus = bonusType;
-            c.Type = type;
-            c.Begin = beginDate;
-            c.End = endDate;
-            c.RealTime = useRealTime;
-            c.Dates = Signal.StaticDataSource.GetDateArray(stock, type, beginDate, endDate, useRealTime);
-            if (c.Dates == null) c.Dates = new long[0];
-            c.N = c.Dates.Length;
+            Context c = new Context(stock, bonusType, type, beginDate, endDate, useRealTime);
             //参数：默认值，依次被paras覆盖
             c.Paras = new float[unit.ParasList.Count];
             for (int i = 0; i < c.Paras.Length; i++)

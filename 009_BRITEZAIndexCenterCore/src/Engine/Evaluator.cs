@@ -59,6 +59,19 @@ namespace BRITEZA.IndexCenterCore
         public Dictionary<string, Series> Vars = new Dictionary<string, Series>(StringComparer.OrdinalIgnoreCase);
         private Dictionary<string, float[]> data = new Dictionary<string, float[]>();
 
+        public Context(StockInfo stock, StockBonusType bonus, DATA_TYPE type, long begin, long end, bool realTime)
+        {
+            Stock = stock;
+            Bonus = bonus;
+            Type = type;
+            Begin = begin;
+            End = end;
+            RealTime = realTime;
+            Dates = Signal.StaticDataSource.GetDateArray(stock, type, begin, end, realTime);
+            if (Dates == null) Dates = new long[0];
+            N = Dates.Length;
+        }
+
         public float[] Data(string name)
         {
             float[] d;
@@ -94,8 +107,31 @@ namespace BRITEZA.IndexCenterCore
             return null;
         }
 
-        //"名称"：行情、外部数据序列，或已登记指标（"指标"取第一条线，"指标.线"取该线）
+        //"名称"后缀表示的周期，如"CLOSEWEEK"、"MAC.MWEEK"
+        private static readonly string[] Suffixes = { "WEEK", "MONTH", "YEAR", "MIN5", "MIN15", "MIN30", "MIN60" };
+        private static readonly DATA_TYPE[] Periods = { DATA_TYPE.WEEK, DATA_TYPE.MONTH, DATA_TYPE.YEAR, DATA_TYPE.MIN_5, DATA_TYPE.MIN_15, DATA_TYPE.MIN_30, DATA_TYPE.MIN_60 };
+        //周期由短到长，前6个是分钟周期
+        private static readonly DATA_TYPE[] Order = { DATA_TYPE.MIN_5, DATA_TYPE.MIN_10, DATA_TYPE.MIN_15, DATA_TYPE.DATA_TYPE_20MIN, DATA_TYPE.MIN_30, DATA_TYPE.MIN_60, DATA_TYPE.DAY, DATA_TYPE.WEEK, DATA_TYPE.MONTH, DATA_TYPE.YEAR };
+
+        //名称以周期后缀结尾、且全名不是已知名称时，返回该后缀的序号，否则-1
+        private static int PeriodOf(string name)
+        {
+            if (Known(name)) return -1;
+            for (int i = 0; i < Suffixes.Length; i++)
+            {
+                if (name.Length > Suffixes[i].Length && name.EndsWith(Suffixes[i], StringComparison.OrdinalIgnoreCase)) return i;
+            }
+            return -1;
+        }
+
         internal static bool IsKnownName(string name)
+        {
+            int p = PeriodOf(name);
+            return Known(p < 0 ? name : name.Substring(0, name.Length - Suffixes[p].Length));
+        }
+
+        //"名称"：行情、外部数据序列，或已登记指标（"指标"取第一条线，"指标.线"取该线）
+        private static bool Known(string name)
         {
             if (DataName(name) != null || OtherIndexDataSource.ContainKey(name)) return true;
             string[] parts = name.Split(new char[] { '.' }, 2);
@@ -114,7 +150,32 @@ namespace BRITEZA.IndexCenterCore
             return null;
         }
 
+        //带周期后缀的名称在该周期上计算，再按日期对齐到本周期：较长周期取日期不早于本周期的第一根，
+        //较短周期取本周期之内的最后一根，没有则为NaN
         private static Series Quoted(string name, Context c)
+        {
+            int p = PeriodOf(name);
+            if (p < 0) return Named(name, c);
+            Context o = new Context(c.Stock, c.Bonus, Periods[p], c.Begin, c.End, c.RealTime);
+            Series s = Named(name.Substring(0, name.Length - Suffixes[p].Length), o);
+            if (!s.IsArray) return s;
+            bool longer = Array.IndexOf(Order, o.Type) >= Array.IndexOf(Order, c.Type);
+            //有日线及以上周期时只比较日期，都是分钟周期时比较到分钟
+            long unit = Array.IndexOf(Order, o.Type) < 6 && Array.IndexOf(Order, c.Type) < 6 ? 1 : 10000;
+            float[] r = new float[c.N];
+            int j = 0;
+            for (int i = 0; i < c.N; i++)
+            {
+                long d = c.Dates[i] / unit;
+                while (j < o.N && (o.Dates[j] / unit < d || (!longer && o.Dates[j] / unit == d))) j++;
+                int k = longer ? j : j - 1;
+                bool found = longer ? k < o.N : k >= 0 && (i == 0 || o.Dates[k] / unit > c.Dates[i - 1] / unit);
+                r[i] = found ? s.V[k] : float.NaN;
+            }
+            return new Series(r, true);
+        }
+
+        private static Series Named(string name, Context c)
         {
             string d = DataName(name);
             if (d != null) return new Series(c.Data(d), true);
