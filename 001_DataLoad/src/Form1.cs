@@ -28,6 +28,7 @@ namespace DataLoad
         private int iTodayDate = 0;
         private int CurrentTask = 0;
         private bool StopClearLocalData = false;
+        private bool downloadFailed = false;
 
         public Form1()
         {
@@ -98,13 +99,13 @@ namespace DataLoad
                     EnableControls();
 
 
-                    if (chk1DayData.Checked && (chkAllStock.Checked || chkStock.Checked) && latestDataDate > 0)
+                    if (chk1DayData.Checked && (chkAllStock.Checked || chkStock.Checked) && latestDataDate > 0 && !downloadFailed)
                     {
                         ClientDataProvider.SetLastUpdate(latestDataDate);
                     }
                     latestDataDate = 0L;
-                    lblDownloadInfo.Text = "下载完毕。";
-                    MessageBox.Show("下载完毕。", "提示信息", MessageBoxButtons.OK, MessageBoxIcon.Information);
+                    lblDownloadInfo.Text = downloadFailed ? "下载完毕，部分数据下载失败。" : "下载完毕。";
+                    MessageBox.Show(lblDownloadInfo.Text, "提示信息", MessageBoxButtons.OK, downloadFailed ? MessageBoxIcon.Warning : MessageBoxIcon.Information);
 
                 }
             }
@@ -190,6 +191,7 @@ namespace DataLoad
             {
                 DisableControls();
                 CurrentTask = 0;
+                downloadFailed = false;
                 downloadThread = new Thread(new ThreadStart(DownLoadData));
                 downloadThread.Start();
             }
@@ -242,6 +244,8 @@ namespace DataLoad
                 }
                 SL.Add(s);
             }
+            if (SL.Count == 0)
+                UpdateProgressInfoA(0, 0);//没有所选品种，直接结束
 
             for (int i = 0; i < SL.Count; i++)
             {
@@ -342,6 +346,7 @@ namespace DataLoad
             }
             catch (Exception)
             {
+                downloadFailed = true;
             }
             if (buffermkt == null)
             {
@@ -372,17 +377,17 @@ namespace DataLoad
             }
 
 
-            FileStream fs = new FileStream(savepathname, FileMode.OpenOrCreate);//创建并打开文件
+            using (FileStream fs = new FileStream(savepathname, lastday == 0L ? FileMode.Create : FileMode.OpenOrCreate))//创建并打开文件，没有可用的旧数据时重写
+            {
+                byte[] bb = new byte[msuzip.Length];
+                msuzip.Position = 0;
+                msuzip.Read(bb, 0, (int)msuzip.Length);
 
-            byte[] bb = new byte[msuzip.Length];
-            msuzip.Position = 0;
-            msuzip.Read(bb, 0, (int)msuzip.Length);
+                fs.Position = fs.Length;//文件流的指针移到末尾
 
-            fs.Position = fs.Length;//文件流的指针移到末尾
-
-            fs.Write(bb, 0, (int)msuzip.Length);
-            fs.Flush();
-            fs.Dispose();
+                fs.Write(bb, 0, (int)msuzip.Length);
+                fs.Flush();
+            }
         }
 
         private void DownLoadFinanceData(StockInfo stockinfo)
@@ -416,7 +421,14 @@ namespace DataLoad
 
             MemoryStream ms = new MemoryStream();
             MemoryStream msuzip = new MemoryStream();
-            buffer = downloadservice.GetLastestFinanceData(stockcode);
+            try
+            {
+                buffer = downloadservice.GetLastestFinanceData(stockcode);
+            }
+            catch (Exception)
+            {
+                downloadFailed = true;
+            }
             if (buffer == null)
                 return;
             ms.Write(buffer, 0, buffer.Length);
@@ -429,12 +441,13 @@ namespace DataLoad
             {
                 float tmpfloat = br.ReadSingle();
             }
-            FileStream fs = new FileStream((localpath + "Finance.dat"), FileMode.Create);
-            Byte[] b = msuzip.ToArray();
-            msuzip.Position = 0;
-            fs.Write(b, 0, (int)msuzip.Length);
-            fs.Flush();
-            fs.Dispose();
+            using (FileStream fs = new FileStream((localpath + "Finance.dat"), FileMode.Create))
+            {
+                Byte[] b = msuzip.ToArray();
+                msuzip.Position = 0;
+                fs.Write(b, 0, (int)msuzip.Length);
+                fs.Flush();
+            }
         }
 
         private void Form1_FormClosed(object sender, FormClosedEventArgs e)
@@ -512,7 +525,12 @@ namespace DataLoad
                     Directory.CreateDirectory(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Data"));
                 }
             }
-            catch { }
+            catch (Exception ex)
+            {
+                StopClearLocalData = true;//清除失败，不提示完成
+                lblDownloadInfo.Text = "清除本地数据失败：" + ex.Message;
+                MessageBox.Show(lblDownloadInfo.Text, "提示信息", MessageBoxButtons.OK, MessageBoxIcon.Error);
+            }
             finally
             {
                 btnStop.Enabled = false;

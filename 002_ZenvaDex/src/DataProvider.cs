@@ -568,10 +568,9 @@ namespace ZenvaDex
             if (kd != null && kd.highs.Length > 0 && stockBonus!=null && stockBonus.Items.Count > 0)
             {
                 int adjust_index = -1;
-                // date_len is int.MaxValue, so -1 - date_len is int.MinValue and the comparison is
-                // always true; the index expression would then go out of range if this line were
-                // reached.
-                int adjust_start_index = kd.dates.Length > (-1 - date_len) ? stockBonus.FindIndex((int)kd.dates[-1 - date_len] / 10000) : 0;
+                // date_len is int.MaxValue, so this comparison is never true for a real array and
+                // the adjustment starts at the first bonus item.
+                int adjust_start_index = kd.dates.Length > (date_len - 1) ? stockBonus.FindIndex((int)(kd.dates[date_len - 1] / 10000)) : 0;
                 if (adjust_start_index < 0)
                     adjust_start_index = 0;
                 for (int i = adjust_start_index; i < stockBonus.Items.Count; i++)
@@ -1150,8 +1149,8 @@ namespace ZenvaDex
                 strDataPath1 = "sh\\" + s.StockCode + "\\sh" + s.StockCode + ".dat";
             }
             int StkMktSize = Marshal.SizeOf(typeof(MktData));
-            // There is no existence check here; a missing file or an unknown market makes
-            // ReadAllBytes throw.
+            // A missing file or an unknown market (empty path) counts as no data.
+            if (!File.Exists(Path.Combine(dbPath, strDataPath1))) return 0;
             byte[] arr1 = File.ReadAllBytes(Path.Combine(dbPath, strDataPath1));
             count = arr1.Length / StkMktSize;
             return count;
@@ -1532,14 +1531,14 @@ namespace ZenvaDex
             object datas = null;
             IFormatter bf = new BinaryFormatter();
             bf.Binder = new FloatArrayBinder();
-            datas = bf.Deserialize(fs);
+            using (fs)
+                datas = bf.Deserialize(fs);
             float[] result = datas as float[];
             // An out-of-range data_id returns an item with its default value, not null.
             if (result.Length > data_id)
             {
                 tdItem.value = result[data_id];
             }
-            fs.Dispose();
             return tdItem;
         }
 

@@ -213,14 +213,14 @@ namespace BRITEZA.RENRILIN.AddIns
         }
 
         /// <summary>
-        /// Returns false when x falls outside the loaded minute data. The date is always the
+        /// Returns false when no minute data is loaded or x falls outside it. The date is always the
         /// chart's current day, because the view shows a single day.
         /// </summary>
         private bool ConvertXtoN(float x, out int date, out int time)
         {
             int n = XYUtilityEx.GetIndex(x, minDiagram.XYStatus.N, minDiagram.XYStatus.Offset, minDiagram.Bounds);
 
-            if (n < 0 || n >= minDiagram.Data.Length)
+            if (minDiagram.Data == null || n < 0 || n >= minDiagram.Data.Length)
             {
                 date = 0;
                 time = 0;
@@ -243,8 +243,7 @@ namespace BRITEZA.RENRILIN.AddIns
         }
 
         /// <summary>
-        /// If (date, time) is not found, FindIndex returns -1 and GetX is still called with -1, yet
-        /// the method returns true.
+        /// Returns false when (date, time) is not among the loaded minute data.
         /// </summary>
         private bool ConvertNtoX(int date, int time, out float x)
         {
@@ -260,6 +259,7 @@ namespace BRITEZA.RENRILIN.AddIns
                 // day matches nothing.
                 return date == minDiagram.GetCurrentDateEx() && data.TimeStamp == time;
             });
+            if (index < 0) return false;
 
             x = XYUtilityEx.GetX(index, minDiagram.XYStatus.N, minDiagram.XYStatus.Offset, minDiagram.Bounds);
 

@@ -114,18 +114,19 @@ namespace BRITEZA.CoreManagement
 			tempPercent1 /= 100.0f;
 			tempPercent2 /= 100.0f;
 			int span = GetSpan(periodElem1, periodElem2);       //Span
-			string elemHHV = string.Format("hhv({0}, 0)", elemString);
-			string elemLLV = string.Format("llv({0}, 0)", elemString);
-			// Level = low + range × fraction. With llv 10, hhv 20 and Percent1 20, this is 10 + 10
-			// × 0.2 = 12.
+			string elemHHV = maString1;
+			string elemLLV = maString2;
+			// Level = low + range × fraction, the range being the span's high and low. With llv 10,
+			// hhv 20 and Percent1 20, this is 10 + 10 × 0.2 = 12.
 			string upLimit = string.Format("{0} + ({1} - {2}) * {3}", elemLLV, elemHHV, elemLLV,
 				tempPercent1);               //上限
 			string downLimit = string.Format("{0} + ({1} - {2}) * {3}", elemLLV, elemHHV, elemLLV,
 				tempPercent2);             //下限
-			// The tested value and both levels are all shifted back by the smaller period.
+			// The tested value is shifted back by the smaller period; the levels already are,
+			// through the span's HHV and LLV.
 			string refElem = string.Format("ref({0}, {1})", elemString, periodElem1);
-			string conditionString = string.Format("between({0}, ref({1}, {2}), ref({3}, {4}))",
-				refElem, upLimit, periodElem1, downLimit, periodElem1);
+			string conditionString = string.Format("between({0}, {1}, {2})",
+				refElem, upLimit, downLimit);
 			// The condition must hold on every bar of the span.
 			string returnValueString = string.Format("all({0}, {1})", conditionString, span);
 			return returnValueString;

@@ -163,21 +163,21 @@ namespace BRITEZA.CoreManagement
 
         public override string GenerateCode()
         {
-            // flag stays true unless numorpercent is 1. When flag is true, the value is divided by
+            // flag is true only when numorpercent is 1. When flag is true, the value is divided by
             // 100 and compared with a difference divided by s2. When flag is false, the raw value
             // is compared with the plain difference.
-            bool flag = true;
+            bool flag = false;
             string s1 = GenerateIndexOrNumElement(element1, dataType);
             string s2 = GenerateIndexOrNumElement(element2, dataType);
             float f1 = 0;
             // An unparsable value becomes 0.
             float.TryParse(value,out f1);
-            if (numorpercent == 1) flag = false;
+            if (numorpercent == 1) flag = true;
             if (flag) f1 /= 100;
             
             // Cases 0 and 1 require element1 above element2, with (s1 - s2) at most or at least
             // the value. Cases 2 and 3 require element1 below element2, with (s2 - s1) compared
-            // the same way. For example, value "3" with numorpercent 0 gives 0.03, so case 1
+            // the same way. For example, value "3" with numorpercent 1 gives 0.03, so case 1
             // becomes "(A > B) && (A - B)/B >= 0.03". Any other opType gives an empty string.
             switch (opType)
             {

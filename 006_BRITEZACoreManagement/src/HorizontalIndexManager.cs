@@ -197,7 +197,11 @@ namespace BRITEZA.CoreManagement
                             }
                             if (float.IsNaN(results) || results == 0)
                             {
-
+                                if (!unsatisfiedStock.ContainsKey(t))
+                                {
+                                    unsatisfiedStock.Add(t, new List<StockInfo>());
+                                }
+                                unsatisfiedStock[t].Add(stockInfo);
                             }
                             else
                             {
@@ -287,9 +291,10 @@ namespace BRITEZA.CoreManagement
                     {
                         long[] dateArray = dataProvider.GetDateArray(stockInfo, type, beginDate, endDate);
                         // A stock without dates is not cached, so it is queried again for every
-                        // later date, and results[j] keeps its initial 0.
+                        // later date. It has no value (NaN), or 0 under clear handling, as a missing date.
                         if (dateArray == null||dateArray.Length==0)
                         {
+                            results[j] = horizontalIndex.EmptyType == EmptyValue.CLEAR_PROCESSING ? 0 : float.NaN;
                             continue;
                         }
                         resultSet = vm.GetIdxResult(stockInfo, varArray[0], null, StockBonusType.FORWARD,type, beginDate, endDate,false);

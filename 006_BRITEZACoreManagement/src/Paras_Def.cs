@@ -55,6 +55,11 @@ namespace BRITEZA.CoreManagement
                 errmsg = "参数默认值超出范围";
                 return false;
             }
+            if (name.Length == 0)
+            {
+                errmsg = "参数名称错误";
+                return false;
+            }
             if (Char.IsDigit(name[0]))
             {
                 errmsg = "参数名称不可以数字开头";

@@ -609,7 +609,7 @@ namespace BRITEZA.CoreManagement
                 }
                 if (strategyResultSet != null)
                 {
-                    if (buyerResults != null || sellerDates != null)
+                    if (buyerResults != null || (sellerDates != null && sellerDates.Length != 0))
                     {
 
                         strategyResultSet.Add(new StrategyPrimitiveResult(s, buyerResults, sellerDates));
@@ -1209,9 +1209,8 @@ namespace BRITEZA.CoreManagement
 
         #region XmlFile Process
         /// <summary>
-        /// Collects group names and counts them into id. Any read error is only logged, and a
-        /// possibly empty document is still returned. A child without a "name" attribute throws and
-        /// ends the scan early.
+        /// Collects group names and counts them into id. Any read error is logged and null is
+        /// returned, as is a child without a "name" attribute.
         /// </summary>
         private XmlDocument LoadXML(string fileName, List<string> groupList, ref int id)
         {
@@ -1237,6 +1236,7 @@ namespace BRITEZA.CoreManagement
             catch
             {
                 Debug.WriteLine("Error in reading XML");
+                return null;
             }
 
             return doc;

@@ -81,7 +81,7 @@ namespace BRITEZA.CoreManagement
                     cs.Close();
                     cs.Dispose();
                 }
-                if (File.Exists(path + ".bak")) File.Move(path + ".bak", path);
+                if (File.Exists(path + ".bak")) { File.Delete(path); File.Move(path + ".bak", path); }
                 #endregion
             }
 

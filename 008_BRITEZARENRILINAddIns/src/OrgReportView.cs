@@ -25,7 +25,8 @@ namespace BRITEZA.RENRILIN.AddIns
             {
                 if (webBrowser.Focused)
                 {
-                    if (webBrowser.Document.GetElementById("hid_inputing").GetAttribute("value") == "inputing") { return; }
+                    HtmlElement inputing = webBrowser.Document == null ? null : webBrowser.Document.GetElementById("hid_inputing");
+                    if (inputing != null && inputing.GetAttribute("value") == "inputing") { return; }
 
                     this.addInContainer.AnswerKey(e.KeyValue);
                 }
@@ -70,7 +71,7 @@ namespace BRITEZA.RENRILIN.AddIns
 
         void webBrowser_DocumentCompleted(object sender, WebBrowserDocumentCompletedEventArgs e)
         {
-            if (webBrowser.Document != null)
+            if (webBrowser.Document != null && Enumerable.Range(0, 5).All(i => webBrowser.Document.GetElementById("dhq" + i) != null))
             {
                 this.webBrowser.Document.GetElementById("dhq0").Click -= new HtmlElementEventHandler(Form1_Click);
                 this.webBrowser.Document.GetElementById("dhq0").Click += new HtmlElementEventHandler(Form1_Click);
@@ -217,8 +218,9 @@ namespace BRITEZA.RENRILIN.AddIns
                     FileInfo file = new FileInfo(filePath);
                     HttpWebRequest req = (HttpWebRequest)WebRequest.Create(OrgReportConfig.DHQUrl + fileName);
                     HttpWebResponse res = (HttpWebResponse)req.GetResponse();
+                    long length = res.ContentLength;
                     res.Close();
-                    return file.Length == res.ContentLength;
+                    return file.Length == length;
                 }
                 catch (Exception)
                 {

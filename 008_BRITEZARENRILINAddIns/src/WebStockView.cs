@@ -28,6 +28,8 @@ namespace BRITEZA.RENRILIN.AddIns
 
             this.webBrowser.NewWindow += (sender, e) =>
                 {
+                    Uri page;
+                    if (!Uri.TryCreate(e.Data, UriKind.Absolute, out page) || (page.Scheme != Uri.UriSchemeHttp && page.Scheme != Uri.UriSchemeHttps)) return;
                     if (remoting.Identity.UserName == "试用账号")
                     {
                         Process.Start(e.Data);

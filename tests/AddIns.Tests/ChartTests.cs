@@ -146,6 +146,10 @@ namespace AddIns.Tests
             Assert.Same(line, info.ConvertXtoN.Target);
             Assert.Same(line, info.BOF.Target);
             Assert.Same(line, center.Update.Target);
+
+            // no minute data loaded yet: x converts to nothing
+            diagram.Data = null;
+            Assert.False(info.ConvertXtoN(21, out date, out time));
         }
     }
 }

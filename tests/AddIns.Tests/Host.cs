@@ -19,7 +19,8 @@ namespace AddIns.Tests
     /// <summary>What the tests need from the host side: seeing where a browser goes, answering message boxes, settings.</summary>
     static class Host
     {
-        /// <summary>Mono's WebBrowser has no engine: its navigations are recorded by putting this proxy in place of its (null) engine.</summary>
+        /// <summary>Mono's WebBrowser has no engine: its navigations are recorded by putting this proxy in place of its (null) engine.
+        /// Its document, once the browser is marked ready, holds no elements.</summary>
         class EngineSpy : RealProxy
         {
             readonly List<string> urls;
@@ -30,7 +31,7 @@ namespace AddIns.Tests
                 IMethodCallMessage call = (IMethodCallMessage)msg;
                 Type ret = ((MethodInfo)call.MethodBase).ReturnType;
                 object value = ret.IsValueType && ret != typeof(void) ? Activator.CreateInstance(ret) : null;
-                if (call.MethodName == "get_Navigation")
+                if (call.MethodName == "get_Navigation" || call.MethodName == "get_Document")
                     value = new EngineSpy(ret, urls).GetTransparentProxy();
                 else if (call.MethodName == "Go")
                     urls.Add((string)call.Args[0]);

@@ -100,6 +100,33 @@ namespace AddIns.Tests
             }
         }
 
+        class KeyRecorder : BRITEZA.RENRILIN.AddIn.IAddInContainer
+        {
+            public readonly System.Collections.Generic.List<int> Answered = new System.Collections.Generic.List<int>();
+            public void AnswerKey(int keyValue) { Answered.Add(keyValue); }
+        }
+
+        [Fact]
+        public void APageWithoutTheReportLinksOrTheInputFlagIsLeftAloneAndKeysGoToTheContainer()
+        {
+            using (Form form = new Form())
+            {
+                OrgReportView view = new OrgReportView();
+                KeyRecorder container = new KeyRecorder();
+                view.AddInContainer = container;
+                Host.Navigations(view, "webBrowser");
+                form.Controls.Add(view);
+                form.Show();
+                WebBrowser browser = (WebBrowser)view.GetType().GetField("webBrowser", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(view);
+                typeof(WebBrowserBase).GetField("documentReady", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(browser, true);
+                Assert.NotNull(browser.Document);
+                Host.Call(view, "webBrowser_DocumentCompleted", browser, null);
+                typeof(Control).GetField("has_focus", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(browser, true);
+                Host.Call(browser, "OnPreviewKeyDown", new PreviewKeyDownEventArgs(Keys.F5));
+                Assert.Equal(new[] { (int)Keys.F5 }, container.Answered);
+            }
+        }
+
         [Fact]
         public void SMSFrmNavigatesThePageOfTheSignedInUserOrOfTheTrialUser()
         {

@@ -44,25 +44,28 @@ namespace AddIns.Tests
                 Assert.Equal(new[] { "dpzw", "IF1006", "000001", "580001", "010107" }.Select(c => string.Format(page, c)), urls);
                 Assert.Equal(3, changed);
 
-                // a new window: the trial account opens the page itself, another account through the SSO address
+                // a new window: only a web address is opened, by the trial account itself (Mono has no browser to
+                // hand it to, so that is not run here), by another account through the SSO address; a local file is not started
                 string dir = AppDomain.CurrentDomain.BaseDirectory;
                 System.IO.File.WriteAllBytes(dir + "page.exe", Host.MarkerProgram(dir + "page.ran"));
-                System.IO.File.WriteAllBytes(dir + "page_u1.exe", Host.MarkerProgram(dir + "sso.ran"));
-                Host.SetAppSetting("SSO", "{0}_{1}.exe");
+                System.IO.File.WriteAllBytes(dir + "sso_u1.exe", Host.MarkerProgram(dir + "sso.ran"));
+                Host.SetAppSetting("SSO", dir + "sso_{1}.exe");
                 JWebBrowser browser = (JWebBrowser)typeof(WebStockView).GetField("webBrowser", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(view);
                 var newWindow = (EventHandler<DataEventArgs<string>>)typeof(JWebBrowser).GetField("NewWindow", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(browser);
                 newWindow(browser, new DataEventArgs<string>(dir + "page.exe"));
                 try
                 {
                     RemotingSession.SignedIn = new RemotingIdentity("u1", "张三");
-                    newWindow(browser, new DataEventArgs<string>(dir + "page"));
+                    newWindow(browser, new DataEventArgs<string>(dir + "page.exe"));
+                    newWindow(browser, new DataEventArgs<string>("http://127.0.0.1:1/page"));
                 }
                 finally
                 {
                     RemotingSession.SignedIn = new RemotingIdentity("试用账号", "试用账号");
                 }
-                Host.Pump(() => Host.Runs(dir + "page.ran") == 1 && Host.Runs(dir + "sso.ran") == 1);
-                Assert.Equal(1, Host.Runs(dir + "page.ran"));
+                Host.Pump(() => Host.Runs(dir + "sso.ran") == 1);
+                System.Threading.Thread.Sleep(1000);
+                Assert.Equal(0, Host.Runs(dir + "page.ran"));
                 Assert.Equal(1, Host.Runs(dir + "sso.ran"));
             }
         }

@@ -36,6 +36,9 @@ namespace BRITEZA.CoreManagement.Tests
             Assert.StartsWith("行1: ", m.ComplieIndex(Formula("T_BAD", "M:MA(CLOSE,N;", "N"), true));
             Assert.Equal("编辑的指标必须具有输出", m.ComplieIndex(Formula("T_BAD", "X:=CLOSE;"), true));
             Assert.False(m.ContainIndexName("T_BAD"));
+            string err;
+            Assert.False(new Paras_Def { ParasName = "", DefaultValue = 3, MinValue = 1, MaxValue = 10 }.Validate(out err));
+            Assert.Equal("参数名称错误", err);
 
             IndexInfo sys = Formula("T_SYS", "C1:CLOSE;");
             sys.SystemIndex = true;
@@ -204,11 +207,16 @@ namespace BRITEZA.CoreManagement.Tests
                 { new Condition6Node(0, 0, "CLOSE", 5, "0", "4", 0, "1", "2", 1), "BETWEEN(\"CLOSE\", HHV(\"CLOSE\", 5), REF(LLV(\"CLOSE\", 2), 1))" },
                 { new Condition7Node(0, 0, "CLOSE", 2, "0", "4", 0, "10"), "(\"CLOSE\" > MA(\"CLOSE\", 5)) && (\"CLOSE\" - MA(\"CLOSE\", 5))/MA(\"CLOSE\", 5) <= 0.1" },
                 { new Condition8Node(0, 0, "CLOSE", 5, "2", "0", "10", "20"), "ALL(BETWEEN(\"CLOSE\", 10, 20), 3)" },
-                { new Condition9Node(0, 0, "CLOSE", "OPEN", 3, "1", 1), "(\"CLOSE\" < \"OPEN\") && (\"OPEN\" - \"CLOSE\") >= 1" },
+                { new Condition9Node(0, 0, "CLOSE", "OPEN", 3, "1", 1), "(\"CLOSE\" < \"OPEN\") && (\"OPEN\" - \"CLOSE\")/\"OPEN\" >= 0.01" },
+                { new Condition9Node(0, 0, "CLOSE", "OPEN", 1, "2", 0), "(\"CLOSE\" > \"OPEN\") && (\"CLOSE\" - \"OPEN\") >= 2" },
                 { new Condition10Node(0, 0, "CLOSE", 3, "0", "5", 1, "OPEN", "2"), "REF(COUNT(\"CLOSE\" >= \"OPEN\", 6), 0) <= 2" },
-                { new Condition11Node(0, 0, "CLOSE", "0", "2", "20", "80"), "all(between(ref(\"CLOSE\", 0), ref(llv(\"CLOSE\", 0) + (hhv(\"CLOSE\", 0) - llv(\"CLOSE\", 0)) * 0.2, 0), ref(llv(\"CLOSE\", 0) + (hhv(\"CLOSE\", 0) - llv(\"CLOSE\", 0)) * 0.8, 0)), 3)" },
+                { new Condition11Node(0, 0, "CLOSE", "1", "2", "20", "80"), "all(between(ref(\"CLOSE\", 1), REF(LLV(\"CLOSE\", 2), 1) + (REF(HHV(\"CLOSE\", 2), 1) - REF(LLV(\"CLOSE\", 2), 1)) * 0.2, REF(LLV(\"CLOSE\", 2), 1) + (REF(HHV(\"CLOSE\", 2), 1) - REF(LLV(\"CLOSE\", 2), 1)) * 0.8), 2)" },
             };
             Assert.Equal("", Core.GetSimpleIndexManager().ComplieIndex(Formula("MA5", "M:MA(CLOSE,5);"), true));
+            // Day 9's 16 lies above the middle of its own 3-day range (14 to 16), not of all days (14 to 18).
+            string c11 = new Condition11Node(0, 0, "CLOSE", "0", "2", "0", "50").GenerateCode();
+            Assert.Equal("", Core.GetSimpleIndexManager().ComplieIndex(Formula("C11", "V:" + c11 + ";"), true));
+            Assert.Equal(new[] { 0f, 0, 0, 1 }, Values("C11").Skip(9).Take(4));
             foreach (KeyValuePair<IStrategyNode, string> n in nodes)
             {
                 Assert.Equal(n.Value, n.Key.GenerateCode());
@@ -277,7 +285,8 @@ namespace BRITEZA.CoreManagement.Tests
             m.AddStrategy(CrossStrategy("S_EVAL"));
             EvaluationResult r = m.Evaluate(new Evaluation("S_EVAL", D(0), D(29), null, DATA_TYPE.DAY));
             EvaluationFeatures f = r.EvaluationFeature;
-            Assert.Equal(new[] { 2, 3, 1, 1, 1 }, new[] { f.SelectedStockNum, f.TotalSignalNum, f.SuccessSignalNum, f.FailSignalNum, f.UnfinishedSignalNum });
+            // B has neither buy nor sell signals.
+            Assert.Equal(new[] { 2, 1, 3, 1, 1, 1 }, new[] { f.SelectedStockNum, f.StockNumWithSignal, f.TotalSignalNum, f.SuccessSignalNum, f.FailSignalNum, f.UnfinishedSignalNum });
             Assert.Equal(15.625f, f.MaxYield, 3);                              // buy 16, first exit high 18.5
             Assert.Equal(-15.625f, f.MinYield, 3);
             Assert.Equal((15.625f - 12.5f + 0f) / 3, f.AverageYield, 3);        // success, fail at 14, unfinished at 16
@@ -312,6 +321,7 @@ namespace BRITEZA.CoreManagement.Tests
 
             Directory.CreateDirectory(Dir + "strategy");
             Assert.True(Utility.SerializeObject(Dir + "strategy/sec1.sec", (IList<StockInfo>)new List<StockInfo> { B }));
+            Assert.False(Utility.SerializeObject(Dir + "strategy/sec1.sec", new XmlDocument()));   // not serializable: old file back
             m.LoadSectors();
             Assert.Equal(new[] { "sec1" }, m.CustomSectorList);
             Assert.Equal(new[] { B }, m.GetCustomSector("sec1"));
@@ -362,10 +372,16 @@ namespace BRITEZA.CoreManagement.Tests
             Strategy sysSty = new Strategy { StrategyName = "G_STY_SYS", SystemStrategy = true };
             Core.GetStrategyManager().AddStrategy(sysSty);
             Core.GetStrategyManager().AddStrategy(new Strategy { StrategyName = "G_STY_USER" });
-            List<IGroupNode> roots = gm.GetGroup(GroupType.Strategy).GetGroupNode();
+            g = gm.GetGroup(GroupType.Strategy);
+            List<IGroupNode> roots = g.GetGroupNode();
             Assert.True(File.Exists(Dir + "strategy.grp"));
             Assert.NotNull(Child(roots[0], "G_STY_SYS"));
             Assert.NotNull(Child(roots[1], "G_STY_USER"));
+            roots[1].AddAChild(GroupNodeType.Leaf, "G_STY_GONE1", IndexType.Strategy, false);
+            roots[1].AddAChild(GroupNodeType.Leaf, "G_STY_GONE2", IndexType.Strategy, false);
+            g.Save(GroupType.Strategy);
+            roots = gm.GetGroup(GroupType.Strategy).GetGroupNode();
+            Assert.Equal(new[] { "G_STY_USER" }, roots[1].Children.Select(n => n.Name).Where(n => n.StartsWith("G_STY")));
 
             Assert.Contains(Core.IndexBriefInfoList, i => i.Name == "G_SYS");
             Assert.Equal(IndexType.TIMELINEINDEX, Core.GetIndex("G_SYS").Type);

@@ -12,6 +12,7 @@ namespace DataLoad.Tests
     public class Form1Tests
     {
         static List<StockInfo> Stocks { get { return H.Stocks; } }
+        const string Failed = "下载完毕，部分数据下载失败。";
 
         [Fact]
         public void Start_SelectsServerLoadsStockListAndCreatesDataFolder()
@@ -30,8 +31,8 @@ namespace DataLoad.Tests
         {
             using (Form1 f = H.Open())
             {
-                // 北京 points at no server: the download ends with nothing stored
-                Assert.Equal(new[] { "下载完毕。" }, H.Download(f));
+                // 北京 points at no server: the download ends with nothing stored and says it failed
+                Assert.Equal(new[] { Failed }, H.Download(f));
                 Assert.False(Stocks.Any(s => File.Exists(H.DayFile(s))));
 
                 H.Select(f, "上海");
@@ -54,6 +55,13 @@ namespace DataLoad.Tests
                 Assert.Equal(full, File.ReadAllBytes(file));
                 Assert.Equal(5 * 32, new FileInfo(H.DayFile(Stocks[1])).Length);
 
+                // a download that fails keeps the last-update date from being saved
+                File.Delete(H.Dir + "StockData/LastUpdate.txt");
+                H.Select(f, "北京");
+                Assert.Equal(new[] { Failed }, H.Download(f));
+                Assert.False(File.Exists(H.Dir + "StockData/LastUpdate.txt"));
+                H.Select(f, "上海");
+
                 // 沪深股票, 沪深债券, 仅沪深基金
                 foreach (string[] kind in new[] { new[] { "chkStock", "600000 600036 000001 000002" }, new[] { "chkBond", "010107" }, new[] { "chkFund", "510050" } })
                 {
@@ -70,8 +78,11 @@ namespace DataLoad.Tests
         {
             using (Form1 f = H.Open())
             {
-                H.Select(f, "广东");
+                // 北京 points at no server: the failure is reported, not thrown on the worker
                 H.Check(f, "chkAllStock", "chkFinanceData");
+                Assert.Equal(new[] { Failed }, H.Download(f));
+                Assert.True(H.Get<Button>(f, "btnDownLoad").Enabled);
+                H.Select(f, "广东");
                 H.Download(f);
             }
             DataProvider dp = (DataProvider)DataProvider.GetInstance(null);

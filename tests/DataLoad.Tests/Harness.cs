@@ -117,7 +117,7 @@ namespace DataLoad.Tests
 
         public static List<string> Download(Form1 f)
         {
-            List<string> seen = Click(f, "btnDownLoad", s => s.Contains("下载完毕。"));
+            List<string> seen = Click(f, "btnDownLoad", s => s.Count > 0);
             Get<Thread>(f, "downloadThread").Join(30000);
             return seen;
         }

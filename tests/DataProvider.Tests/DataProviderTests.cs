@@ -41,6 +41,7 @@ namespace ZenvaDex.Tests
             Assert.Equal(days, k.dates);
             Assert.Equal(new float[] { 10, 11, 9, 10.5f, 1, 10 }, new[] { k.opens[0], k.highs[0], k.lows[0], k.closes[0], k.vols[0], k.amounts[0] });
             Assert.Equal(days.Count, p.GetDataCount(SPDB, DATA_TYPE.DAY, 0, 0));
+            Assert.Equal(0, p.GetDataCount(TestData.Stock(MarketType.SZ, "000002"), DATA_TYPE.DAY, 0, 0));
 
             Assert.Equal(days, p.GetDateArray(SPDB, DATA_TYPE.DAY, 0, 0));
             Assert.Equal(days.Count, p.GetQuoteData(SPDB, "close", StockBonusType.FORWARD_ADJUST, DATA_TYPE.DAY, 0, 0).Length);
@@ -62,6 +63,9 @@ namespace ZenvaDex.Tests
             Near(new float[] { 40, 38.5f, 35, 33.3f }, p.GetQuoteData(CMB, "close", StockBonusType.FORWARD_ADJUST, DATA_TYPE.DAY, 0, 0));
             // 600000 has no records: unchanged
             Assert.Equal(p.GetQuoteData(SPDB, "close", StockBonusType.FORWARD_ADJUST, DATA_TYPE.DAY, 0, 0), p.GetQuoteData(SPDB, "close", StockBonusType.FORWARD, DATA_TYPE.DAY, 0, 0));
+            // backward adjustment takes the same bonus records
+            HistoryKData cmb = p.GetDataByStockCode(CMB);
+            Assert.Equal(cmb.dates, DataProvider.GetKLineDataB(cmb, ClientDataProvider.GetStockBouns(MarketType.SH).First(b => b.StockId == "600036")).dates);
         }
 
         [Fact]

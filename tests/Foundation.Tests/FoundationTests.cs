@@ -133,12 +133,22 @@ namespace BRITEZA.Foundation.Tests
             Font f = new Font(FontFamily.GenericSansSerif, 8);
             RectangleF r = new RectangleF(100, 0, 100, 100);
             Assert.True(Draw(g => DrawUtils.DrawString(g, r, "AB", f, Brushes.Black, Align.Left), new Rectangle(100, 0, 40, 20)) > 0);
-            Assert.True(Draw(g => DrawUtils.DrawString(g, r, "AB", f, Brushes.Black, Align.Right), new Rectangle(60, 0, 40, 20)) > 0);
+            Assert.True(Draw(g => DrawUtils.DrawString(g, r, "AB", f, Brushes.Black, Align.Right), new Rectangle(160, 0, 40, 20)) > 0);
+            Assert.True(Draw(g => DrawUtils.DrawString(g, r, "AB", f, Brushes.Black, Align.Mid), new Rectangle(130, 0, 40, 20)) > 0);
             Assert.Equal(0, Draw(g => DrawUtils.DrawString(g, r, "AB", f, Brushes.Black, Align.unKnow), all));
             Assert.True(Draw(g => DrawUtils.DrawString(g, r, "AB", f, Brushes.Black, Align.Left, Layer.Top), new Rectangle(100, 0, 40, 20)) > 0);
             Assert.True(Draw(g => DrawUtils.DrawString(g, new RectangleF(0, 0, 100, 80), "AB", f, Brushes.Black, Align.Mid, Layer.Mid), new Rectangle(30, 25, 40, 30)) > 0);
-            Assert.Equal(0, Draw(g => DrawUtils.DrawString(g, r, "AB", f, Brushes.Black, Align.Left, Layer.Bottom), all));
-            Assert.True(Draw(g => DrawUtils.DrawTwoPartsFloat0_Left(g, -12.34f, 10, 10, Color.Red, false, false), new Rectangle(10, 10, 100, 20)) > 0);
+            Assert.True(Draw(g => DrawUtils.DrawString(g, r, "AB", f, Brushes.Black, Align.Left, Layer.Bottom), new Rectangle(100, 80, 40, 20)) > 0);
+            Assert.True(Draw(g => DrawUtils.DrawString(g, r, "AB", f, Brushes.Black, Align.Right, Layer.Top), new Rectangle(160, 0, 40, 20)) > 0);
+            Assert.True(Draw(g => DrawUtils.DrawString(g, r, "AB", f, Brushes.Black, Align.Mid, Layer.Top), new Rectangle(130, 0, 40, 20)) > 0);
+            Assert.True(Draw(g => DrawUtils.DrawString(g, new RectangleF(0, 40, 100, 60), "AB", f, Brushes.Black, Align.Left, Layer.Mid), new Rectangle(0, 60, 40, 25)) > 0);
+            Rectangle price = new Rectangle(10, 10, 100, 20);
+            Assert.True(Draw(g => DrawUtils.DrawTwoPartsFloat0_Left(g, -12.34f, 10, 10, Color.Red, false, false), price) > 0);
+            Assert.Equal(0, Draw(g => DrawUtils.DrawTwoPartsFloat0_Left(g, 12.34f, 10, 10, Color.White, false, false), price));
+            int plain = Draw(g => DrawUtils.DrawTwoPartsFloat0_Left(g, 12.34f, 10, 10, Color.Red, false, false), price);
+            Assert.True(Draw(g => DrawUtils.DrawTwoPartsFloat0_Left(g, 12.34f, 10, 10, Color.Red, false, true), price) > plain + 10);
+            int fifty = Draw(g => DrawUtils.DrawTwoPartsFloat0_Left(g, 12.50f, 10, 10, Color.Red, false, false), price);
+            Assert.InRange(Draw(g => DrawUtils.DrawTwoPartsFloat0_Left(g, 12.05f, 10, 10, Color.Red, false, false), price), fifty * 0.95, fifty * 1.05);
         }
 
         class BufferPool : ObjectPool
@@ -168,6 +178,13 @@ namespace BRITEZA.Foundation.Tests
             Assert.NotSame(b, c);
             Assert.Equal(1, pool.Expired);
             Assert.Equal(3, pool.Created);
+
+            BufferPool other = new BufferPool();
+            object o = other.GetObjectFromPool();
+            other.ReturnObjectToPool(o);
+            pool.Valid = true;
+            Assert.NotSame(o, pool.GetObjectFromPool());
+            Assert.Same(o, other.GetObjectFromPool());
         }
     }
 }

@@ -6,7 +6,7 @@ using System.Timers;
 namespace BRITEZA.Foundation.Memory
 {
     /// <summary>
-    /// Base for pools; the Hashtables are static, so every derived pool shares one set of objects.
+    /// Base for pools; each pool keeps its own Hashtables of checked-out and idle objects.
     /// </summary>
     public abstract class ObjectPool
 	{
@@ -16,8 +16,8 @@ namespace BRITEZA.Foundation.Memory
 		/// Idle objects older than 30 seconds are expired on each timer tick.
 		/// </summary>
 		private long _GARBAGE_INTERVAL = 30000; // 30 sec
-		static Hashtable Locked;
-		static Hashtable unLocked;
+		Hashtable Locked = Hashtable.Synchronized(new Hashtable());
+		Hashtable unLocked = Hashtable.Synchronized(new Hashtable());
 		protected ObjectPool() {
 			_LastCheckOut = DateTime.Now.Ticks;
 			_Timer.Enabled = true;
@@ -33,9 +33,8 @@ namespace BRITEZA.Foundation.Memory
 
 			lock (this) {
 				try {
-					// Removing during foreach throws on the next step; the catch below swallows it
-					// and a new object is created.
-					foreach (DictionaryEntry de in unLocked) {
+					// Walks a copy, so removing an invalid object lets the loop go on to the next one.
+					foreach (DictionaryEntry de in new Hashtable(unLocked)) {
 						obj = de.Key; 
 						if (IsValidate(obj)) {
 							unLocked.Remove(obj);
@@ -83,13 +82,12 @@ namespace BRITEZA.Foundation.Memory
 			lock (this) {
 				long now = DateTime.Now.Ticks;
 
-				it = unLocked.GetEnumerator();
+				it = new Hashtable(unLocked).GetEnumerator();
 
 				try {
 					while (it.MoveNext()) {
 						obj = it.Key;
-						// Removing here also invalidates the enumerator, so at most one object is
-						// expired per tick.
+						// The enumerator walks a copy, so every stale object is expired on this tick.
 						if (now - (long)unLocked[obj] > _GARBAGE_INTERVAL * TimeSpan.TicksPerMillisecond) {
 							unLocked.Remove(obj);
 							Expire(obj);
@@ -100,11 +98,6 @@ namespace BRITEZA.Foundation.Memory
 					
 				}
 			}
-		}
-
-		static ObjectPool() {
-			Locked = Hashtable.Synchronized(new Hashtable());
-			unLocked = Hashtable.Synchronized(new Hashtable());
 		}
 	}
 }

@@ -50,18 +50,21 @@ namespace BRITEZA.Foundation.Utils
         public void BackupLog()
         {
             string logbak;
-            FileInfo f = new FileInfo(ServiceLogName);
-            if (f.Exists && f.Length > 1024 * 1024)
+            // Holds Write's lock, so no line is written between the copy and the delete.
+            lock (SyncRoot)
             {
-                // Name is date, hour and minute run together without padding, e.g. 20090301 + 9 +
-                // 5 gives "2009030195.log".
-                logbak = TimeUtils.LongwordDate(DateTime.Now) +
-                    DateTime.Now.Hour.ToString() +
-                    DateTime.Now.Minute.ToString() +
-                    ".log";
+                FileInfo f = new FileInfo(ServiceLogName);
+                if (f.Exists && f.Length > 1024 * 1024)
+                {
+                    // Name is date, hour, minute and second, two digits each, e.g. 20090301 +
+                    // 09:05:07 gives "20090301090507.log".
+                    logbak = TimeUtils.LongwordDate(DateTime.Now) +
+                        DateTime.Now.ToString("HHmmss") +
+                        ".log";
 
-                File.Copy(ServiceLogName, AppDomain.CurrentDomain.BaseDirectory + logbak);
-                File.Delete(ServiceLogName);
+                    File.Copy(ServiceLogName, AppDomain.CurrentDomain.BaseDirectory + logbak);
+                    File.Delete(ServiceLogName);
+                }
             }
         }
     }

@@ -60,6 +60,7 @@ namespace BRITEZA.Foundation.Utils {
 				g.DrawLine(p , x , y , x + 1 , y);
 			}
 			p.Dispose();
+			b.Dispose();
 		}
 
 		public static void DotVertLine(Graphics g , int x , int y1 , int y2 , Color c , int Step) {
@@ -76,6 +77,7 @@ namespace BRITEZA.Foundation.Utils {
 				g.DrawLine(p , x , y , x , y + 1);
 			}
 			p.Dispose();
+			b.Dispose();
 		}
 
 		/// <summary>
@@ -97,15 +99,15 @@ namespace BRITEZA.Foundation.Utils {
 					return;
 				}
 				case Align.Mid: {
-					// Offset is measured from zero rather than Rect.Left, e.g. width 100 and text
-					// 40 gives x = 30.
-					x = (Rect.Width - sf.Width) / 2;
+					// Offset is measured from Rect.Left, e.g. left 100, width 100 and text 40
+					// give x = 130.
+					x = Rect.Left + (Rect.Width - sf.Width) / 2;
 					g.DrawString(str , f , brush , x , Rect.Top);
 
 					return;
 				}
 				case Align.Right: {
-					x = Rect.Width - sf.Width;
+					x = Rect.Right - sf.Width;
 					g.DrawString(str , f , brush , x , Rect.Top);
 
 					return;
@@ -121,14 +123,12 @@ namespace BRITEZA.Foundation.Utils {
 					return;
 				}
 				case Layer.Mid: {
-					// Centres against the bottom edge only, so it matches true centring only when
-					// rect.Top is 0.
-					y = (rect.Bottom - size.Height) / 2;
+					y = rect.Top + (rect.Height - size.Height) / 2;
 					g.DrawString(Msg , f , brush , x , y);
 					return;
 				}
 				case Layer.Bottom: {
-					y = rect.Bottom;
+					y = rect.Bottom - size.Height;
 					g.DrawString(Msg , f , brush , x , y);
 					return;
 				}
@@ -154,14 +154,13 @@ namespace BRITEZA.Foundation.Utils {
 					return;
 				}
 				case Align.Mid: {
-					// Width 100 and text 40 give x = 30 for Mid and x = 60 for Right, with no
-					// Rect.Left added.
-					x = (Rect.Width - size.Width) / 2;
+					// Left 100, width 100 and text 40 give x = 130 for Mid and x = 160 for Right.
+					x = Rect.Left + (Rect.Width - size.Width) / 2;
 					DrawStringLayer(g , layer , Msg , f , brush , x , Rect , size);
 					return;
 				}
 				case Align.Right: {
-					x = Rect.Width - size.Width;
+					x = Rect.Right - size.Width;
 					DrawStringLayer(g , layer , Msg , f , brush , x , Rect , size);
 					return;
 				}
@@ -191,13 +190,13 @@ namespace BRITEZA.Foundation.Utils {
 
 			// Percent values always use two decimals, even for split-by-1000 prices.
 			if (!IsBStock || WithPercentMark) {//不按1000处理.
-				// Value 12.345 gives temp 1234, so "12" is drawn large and "34" small; the
-				// fraction loses leading zeros (12.05 draws "5").
+				// Value 12.345 gives temp 1234, so "12" is drawn large and "34" small; D2 keeps
+				// zeros, so 12.05 draws "05".
 				temp = (int)Math.Abs(Value * 100);
 				val1 = temp / 100;
 				val2 = temp % 100;
 				sVal1 = val1.ToString();
-				sVal2 = val2.ToString();
+				sVal2 = string.Format("{0:D2}" , val2);
 			}
 			else {
 				// Value 12.345 gives 12345, drawn as "12" and "345"; D3 keeps zeros, so 12.005
@@ -213,14 +212,20 @@ namespace BRITEZA.Foundation.Utils {
 			if (Value < 0) {
 				sVal1 = '-' + sVal1;
 			}
+			if (WithPercentMark) {
+				sVal2 += "%";
+			}
 
 			Font f1 = new Font("Verdana" , 9);
-			Brush b1 = Brushes.Red;
+			Brush b1 = new SolidBrush(c);
 			Font f2 = new Font("Verdana" , 8 , FontStyle.Underline);
 			g.DrawString(sVal1 , f1 , b1 , x , y);
 
 			float x2 = x + g.MeasureString(sVal1 , f1).Width;
-			g.DrawString(sVal2 , f2 , Brushes.Red , x2 , y);
+			g.DrawString(sVal2 , f2 , b1 , x2 , y);
+			f1.Dispose();
+			f2.Dispose();
+			b1.Dispose();
 		}
 
 		public static void DrawCross(Graphics g , Pen pen , float x , float y , float halfLength) {

@@ -87,9 +87,8 @@ namespace BRITEZA.Foundation.Utils {
 		}
 		static public int GetSystemTime() {
 			DateTime dtNow = DateTime.Now;
-			// 14:30:05 gives 143005; minute and second read the clock again, so they can differ
-			// across a tick.
-			return (dtNow.Hour * 10000 + DateTime.Now.Minute * 100 + DateTime.Now.Second);
+			// 14:30:05 gives 143005; all three parts come from one clock read.
+			return (dtNow.Hour * 10000 + dtNow.Minute * 100 + dtNow.Second);
 		}
 	}
 }
