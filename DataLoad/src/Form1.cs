@@ -303,18 +303,18 @@ namespace DataLoad
             }
 
             string localpath = System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory,
-                                    "Data\\" + fullpath + "\\" + stockinfo.StockCode.ToString() + "\\");
+                                    "Data\\" + fullpath + "\\" + stockinfo.StockCode + "\\");
 
             if (!Directory.Exists(localpath))
                 Directory.CreateDirectory(localpath);
 
 
-            string savepathname = localpath + fullpath + stockinfo.StockCode.ToString() + ".dat";
+            string savepathname = localpath + fullpath + stockinfo.StockCode + ".dat";
             if (File.Exists(savepathname))
             {
                 //读取最接近日期
                 FileStream fss = new FileStream(savepathname, FileMode.Open);
-                if (fss.Length == 0 || fss.Length % 32 != 0)//数据包大小不对
+                if (fss.Length == 0 || fss.Length % CNT_MKTDATA_SIZE != 0)//数据包大小不对
                 {
                     lastday = 0L;
                     fss.Dispose();
@@ -322,12 +322,11 @@ namespace DataLoad
                 else
                 {
                     BinaryReader brread = new BinaryReader(fss);
-                    byte[] ttemep = new byte[CNT_MKTDATA_SIZE];
-                    brread.BaseStream.Position = brread.BaseStream.Length - 32;
-                    ttemep = brread.ReadBytes(CNT_MKTDATA_SIZE);
+                    brread.BaseStream.Position = brread.BaseStream.Length - CNT_MKTDATA_SIZE;
+                    byte[] lastRecord = brread.ReadBytes(CNT_MKTDATA_SIZE);
                     fss.Dispose();
-                    MktData mkttm = StkMktBytesToStruct(ttemep, 0);
-                    lastday = mkttm.date;
+                    MktData lastMktData = StkMktBytesToStruct(lastRecord, 0);
+                    lastday = lastMktData.date;
                 }
 
             }
@@ -357,15 +356,13 @@ namespace DataLoad
             Decompress(ms, msuzip);
             ms.Dispose();
 
-            byte[] temp = new byte[CNT_MKTDATA_SIZE];
-            int k = 0;
             msuzip.Position = 0;
             BinaryReader br = new BinaryReader(msuzip);
             while (br.BaseStream.Position < br.BaseStream.Length)
             {
-                temp = br.ReadBytes(CNT_MKTDATA_SIZE);
+                byte[] record = br.ReadBytes(CNT_MKTDATA_SIZE);
 
-                MktData mkttmp = StkMktBytesToStruct(temp, 0);
+                MktData mkttmp = StkMktBytesToStruct(record, 0);
                 mktdatalist.Add(mkttmp);
 
 
@@ -414,7 +411,7 @@ namespace DataLoad
             }
 
             string localpath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory,
-                                    "Data\\" + fullpath + "\\" + stockinfo.StockCode.ToString() + "\\");
+                                    "Data\\" + fullpath + "\\" + stockinfo.StockCode + "\\");
 
             if (!Directory.Exists(localpath))
                 Directory.CreateDirectory(localpath);
@@ -439,7 +436,7 @@ namespace DataLoad
             br.BaseStream.Position = 0;
             for (int i = 0; i < 60; i++)
             {
-                float tmpfloat = br.ReadSingle();
+                br.ReadSingle();
             }
             using (FileStream fs = new FileStream((localpath + "Finance.dat"), FileMode.Create))
             {
@@ -501,17 +498,17 @@ namespace DataLoad
                             break;
                     }
 
-                    localpath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Data\\" + markettype + "\\" + item.StockCode.ToString() + "\\");
+                    localpath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Data\\" + markettype + "\\" + item.StockCode + "\\");
 
                     if (!Directory.Exists(localpath))
                         continue;
 
-                    string filename = localpath + markettype + item.StockCode.ToString() + ".dat";
-                    string financfilename = localpath + "Finance.dat";
+                    string filename = localpath + markettype + item.StockCode + ".dat";
+                    string financefilename = localpath + "Finance.dat";
                     try
                     {
                         File.Delete(filename);
-                        File.Delete(financfilename);
+                        File.Delete(financefilename);
                         Directory.Delete(localpath);
                     }
                     catch
