@@ -139,9 +139,7 @@ namespace BRITEZA.Foundation.Utils {
 		public static void DrawString(Graphics g , RectangleF Rect , string Msg , Font f , Brush brush , Align align , Layer layer) {
 			float x;
 
-			SizeF size = new SizeF();
-
-			size = g.MeasureString(Msg , f);
+			SizeF size = g.MeasureString(Msg , f);
 			if (size.Width > Rect.Width) {
 				g.DrawString(Msg , f , brush , Rect);
 				return;
