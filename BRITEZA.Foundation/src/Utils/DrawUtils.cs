@@ -180,47 +180,47 @@ namespace BRITEZA.Foundation.Utils {
 		/// </summary>
 
 		public static void DrawTwoPartsFloat0_Left(Graphics g , float Value , float x , float y , Color c , bool IsBStock , bool WithPercentMark) {
-			int temp = 0;
-			int val1 = 0;
-			int val2 = 0;
-			string sVal1 = string.Empty;
-			string sVal2 = string.Empty;
+			int scaled = 0;
+			int intPart = 0;
+			int fracPart = 0;
+			string sIntPart = string.Empty;
+			string sFracPart = string.Empty;
 
 			// Percent values always use two decimals, even for split-by-1000 prices.
 			if (!IsBStock || WithPercentMark) {//不按1000处理.
-				// Value 12.345 gives temp 1234, so "12" is drawn large and "34" small; D2 keeps
+				// Value 12.345 gives scaled 1234, so "12" is drawn large and "34" small; D2 keeps
 				// zeros, so 12.05 draws "05".
-				temp = (int)Math.Abs(Value * 100);
-				val1 = temp / 100;
-				val2 = temp % 100;
-				sVal1 = val1.ToString();
-				sVal2 = string.Format("{0:D2}" , val2);
+				scaled = (int)Math.Abs(Value * 100);
+				intPart = scaled / 100;
+				fracPart = scaled % 100;
+				sIntPart = intPart.ToString();
+				sFracPart = string.Format("{0:D2}" , fracPart);
 			}
 			else {
 				// Value 12.345 gives 12345, drawn as "12" and "345"; D3 keeps zeros, so 12.005
 				// draws "005".
-				temp = (int)Math.Abs(Value * 1000);
-				val1 = temp / 1000;
-				val2 = temp % 1000;
-				sVal1 = string.Format("{0:D}" , val1);
-				sVal2 = string.Format("{0:D3}" , val2);
+				scaled = (int)Math.Abs(Value * 1000);
+				intPart = scaled / 1000;
+				fracPart = scaled % 1000;
+				sIntPart = string.Format("{0:D}" , intPart);
+				sFracPart = string.Format("{0:D3}" , fracPart);
 			}
 
 			// Sign is added back after Abs, so -0.5 draws "-0" followed by "50".
 			if (Value < 0) {
-				sVal1 = '-' + sVal1;
+				sIntPart = '-' + sIntPart;
 			}
 			if (WithPercentMark) {
-				sVal2 += "%";
+				sFracPart += "%";
 			}
 
 			Font f1 = new Font("Verdana" , 9);
 			Brush b1 = new SolidBrush(c);
 			Font f2 = new Font("Verdana" , 8 , FontStyle.Underline);
-			g.DrawString(sVal1 , f1 , b1 , x , y);
+			g.DrawString(sIntPart , f1 , b1 , x , y);
 
-			float x2 = x + g.MeasureString(sVal1 , f1).Width;
-			g.DrawString(sVal2 , f2 , b1 , x2 , y);
+			float x2 = x + g.MeasureString(sIntPart , f1).Width;
+			g.DrawString(sFracPart , f2 , b1 , x2 , y);
 			f1.Dispose();
 			f2.Dispose();
 			b1.Dispose();
