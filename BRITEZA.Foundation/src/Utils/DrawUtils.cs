@@ -54,9 +54,9 @@ namespace BRITEZA.Foundation.Utils {
 			p.Width = 1;
 			p.Color = c;
 
-			float a = Math.Min(x1 , x2);
-			float e = Math.Max(x1 , x2);
-			for (x = a; x < e; x += Step) {
+			float start = Math.Min(x1 , x2);
+			float end = Math.Max(x1 , x2);
+			for (x = start; x < end; x += Step) {
 				g.DrawLine(p , x , y , x + 1 , y);
 			}
 			p.Dispose();
