@@ -245,11 +245,11 @@ namespace BRITEZA.Foundation.Utils {
 		//-------------------------------------------------
 		//绘制虚线
 		//-------------------------------------------------
-		public static void DotLine(Graphics g , Pen pen , float x , float y , float x0 , float y0 , int l1 , int l2) {
+		public static void DotLine(Graphics g , Pen pen , float x , float y , float x0 , float y0 , int dashLength , int gapLength) {
 			// Changes the caller's pen; its dash style stays custom after this returns.
 			pen.DashStyle = DashStyle.Custom;
-			// l1 and l2 are dash and gap lengths, scaled by the pen width.
-			pen.DashPattern = new float[2] { l1 , l2 };
+			// Dash and gap lengths are scaled by the pen width.
+			pen.DashPattern = new float[2] { dashLength , gapLength };
 			g.DrawLine(pen , x , y , x0 , y0);
 		}
 	}
