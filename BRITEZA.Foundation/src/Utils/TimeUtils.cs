@@ -62,8 +62,8 @@ namespace BRITEZA.Foundation.Utils {
 			int iDay = dtThis.Day;
 			// Goes to the first of the month, then a month ahead and one day back to reach the
 			// last day.
-			DateTime dtTmp = dtThis.AddDays(1-dtThis.Day);
-			DateTime dtMonthEnd = dtTmp.AddMonths(1).AddDays(-1);
+			DateTime dtMonthStart = dtThis.AddDays(1-dtThis.Day);
+			DateTime dtMonthEnd = dtMonthStart.AddMonths(1).AddDays(-1);
 			if (iDay == dtMonthEnd.Day) {
 				bRet = true;
 			}
@@ -71,7 +71,7 @@ namespace BRITEZA.Foundation.Utils {
 				bRet = false;
 			}
 			if (!bRet) {
-				dtMonthEnd = dtTmp.AddMonths(1).AddDays(-3);
+				dtMonthEnd = dtMonthStart.AddMonths(1).AddDays(-3);
 				if (iDay == dtMonthEnd.Day) {
 					bRet = true;
 				}
