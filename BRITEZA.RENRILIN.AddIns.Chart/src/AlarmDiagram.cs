@@ -31,23 +31,23 @@ namespace BRITEZA.RENRILIN.AddIns
                 if (alarm != null)
                 {
                     PortionInfo portion = diagram.Portions[0];
-                    float price_higher = XYUtility.GetY(alarm.HigherThan, portion.Range, portion.Offset, portion.Bounds);
+                    float higherY = XYUtility.GetY(alarm.HigherThan, portion.Range, portion.Offset, portion.Bounds);
                     // The upper line is drawn only when its y is below the portion top, meaning
                     // the price is within or below the visible range.
-                    if (price_higher > portion.Bounds.Top)
+                    if (higherY > portion.Bounds.Top)
                         style.DrawHLine(
-                        price_higher,
+                        higherY,
                         portion.Bounds,
                         style.TagColor,
                         DashStyle.DashDot,
                         g);
 
-                    float price_lower = XYUtility.GetY(alarm.LowerThan, portion.Range, portion.Offset, portion.Bounds);
+                    float lowerY = XYUtility.GetY(alarm.LowerThan, portion.Range, portion.Offset, portion.Bounds);
                     // The lower line is drawn only when its y is above the portion bottom, so a
                     // level under the visible range is skipped.
-                    if (price_lower < portion.Bounds.Bottom)
+                    if (lowerY < portion.Bounds.Bottom)
                         style.DrawHLine(
-                        price_lower,
+                        lowerY,
                         portion.Bounds,
                         style.TagColor,
                         DashStyle.DashDot,
