@@ -56,10 +56,10 @@ namespace BRITEZA.RENRILIN.AddIns
             set { drawInfoObj = value; }
         }
 
-        public DrawAnalysisLine(RTMinView view,RTMinDiagram dig) : base()
+        public DrawAnalysisLine(RTMinView view,RTMinDiagram diagram) : base()
         {
             minView = view;
-            minDiagram = dig;
+            minDiagram = diagram;
 
             // TDrawInfoObj and TDrawCenter are shared Instance objects, so this constructor
             // overwrites whatever callbacks another view set on them. ResetDrawObjsEvents puts
