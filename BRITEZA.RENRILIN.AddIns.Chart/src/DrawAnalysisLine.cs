@@ -194,8 +194,7 @@ namespace BRITEZA.RENRILIN.AddIns
 
             minView.KeyDown += (sender, e) =>
             {
-                // 46 is the Delete key code.
-                if (e.KeyValue == 46)
+                if (e.KeyCode == Keys.Delete)
                 {
                     DrawCenter.Delete();
                     minView.DrawTier();
