@@ -5,7 +5,7 @@ namespace BRITEZA.RENRILIN.AddIns
 {
     public partial class EWebBrowserView : Form
     {
-        private System.Drawing.Point p = System.Drawing.Point.Empty;
+        private System.Drawing.Point startLocation = System.Drawing.Point.Empty;
         private EWebBrowserComponent ebc;
         private string url;
 
@@ -30,17 +30,17 @@ namespace BRITEZA.RENRILIN.AddIns
         {
             base.OnLoad(e);
 
-            if (!p.IsEmpty)
+            if (!startLocation.IsEmpty)
             {
                 this.StartPosition = FormStartPosition.Manual; //Mono在OnLoad之后才按StartPosition居中
-                this.Location = p;
+                this.Location = startLocation;
             }
             ebc.Navigate(url);
         }
 
         public void Show(System.Drawing.Point location, IWin32Window owner)
         {
-            this.p = location;
+            this.startLocation = location;
             base.Show(owner);
         }
     }
