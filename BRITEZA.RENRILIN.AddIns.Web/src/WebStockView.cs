@@ -111,7 +111,7 @@ namespace BRITEZA.RENRILIN.AddIns
         {
             if (this.Visible && !this.stockCode.Equals(this.stock))
             {
-                string container = "dpzw";
+                string forumId = "dpzw";
                 StockData stockData = StockDA.Get(stockCode);
                 if (stockData != null)
                 {
@@ -122,13 +122,13 @@ namespace BRITEZA.RENRILIN.AddIns
                         case InstrumentType.SE:
                         case InstrumentType.AWarrant:
                         case InstrumentType.GBond:
-                            container = stockCode.StockId;
+                            forumId = stockCode.StockId;
                             break;
                         default:
                             break;
                     }
                 }
-                string url = string.Format("http://djcservice.example/SecuritiesInformation/stock.aspx?forumid={0}&start=1", container);
+                string url = string.Format("http://djcservice.example/SecuritiesInformation/stock.aspx?forumid={0}&start=1", forumId);
                 webBrowser.Navigate(url);
                 this.stock = this.stockCode;
             }            
