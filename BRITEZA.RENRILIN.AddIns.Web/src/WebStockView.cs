@@ -105,11 +105,11 @@ namespace BRITEZA.RENRILIN.AddIns
             this.Request();
         }
 
-        private StockCode stock;
+        private StockCode requestedStock;
 
         private void Request()
         {
-            if (this.Visible && !this.stockCode.Equals(this.stock))
+            if (this.Visible && !this.stockCode.Equals(this.requestedStock))
             {
                 string forumId = "dpzw";
                 StockData stockData = StockDA.Get(stockCode);
@@ -130,7 +130,7 @@ namespace BRITEZA.RENRILIN.AddIns
                 }
                 string url = string.Format("http://djcservice.example/SecuritiesInformation/stock.aspx?forumid={0}&start=1", forumId);
                 webBrowser.Navigate(url);
-                this.stock = this.stockCode;
+                this.requestedStock = this.stockCode;
             }            
         }     
     }
