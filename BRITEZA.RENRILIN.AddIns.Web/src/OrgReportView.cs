@@ -73,20 +73,20 @@ namespace BRITEZA.RENRILIN.AddIns
         {
             if (webBrowser.Document != null && Enumerable.Range(0, 5).All(i => webBrowser.Document.GetElementById("dhq" + i) != null))
             {
-                this.webBrowser.Document.GetElementById("dhq0").Click -= new HtmlElementEventHandler(Form1_Click);
-                this.webBrowser.Document.GetElementById("dhq0").Click += new HtmlElementEventHandler(Form1_Click);
+                this.webBrowser.Document.GetElementById("dhq0").Click -= new HtmlElementEventHandler(Dhq_Click);
+                this.webBrowser.Document.GetElementById("dhq0").Click += new HtmlElementEventHandler(Dhq_Click);
 
-                this.webBrowser.Document.GetElementById("dhq1").Click -= new HtmlElementEventHandler(Form1_Click);
-                this.webBrowser.Document.GetElementById("dhq1").Click += new HtmlElementEventHandler(Form1_Click);
+                this.webBrowser.Document.GetElementById("dhq1").Click -= new HtmlElementEventHandler(Dhq_Click);
+                this.webBrowser.Document.GetElementById("dhq1").Click += new HtmlElementEventHandler(Dhq_Click);
 
-                this.webBrowser.Document.GetElementById("dhq2").Click -= new HtmlElementEventHandler(Form1_Click);
-                this.webBrowser.Document.GetElementById("dhq2").Click += new HtmlElementEventHandler(Form1_Click);
+                this.webBrowser.Document.GetElementById("dhq2").Click -= new HtmlElementEventHandler(Dhq_Click);
+                this.webBrowser.Document.GetElementById("dhq2").Click += new HtmlElementEventHandler(Dhq_Click);
 
-                this.webBrowser.Document.GetElementById("dhq3").Click -= new HtmlElementEventHandler(Form1_Click);
-                this.webBrowser.Document.GetElementById("dhq3").Click += new HtmlElementEventHandler(Form1_Click);
+                this.webBrowser.Document.GetElementById("dhq3").Click -= new HtmlElementEventHandler(Dhq_Click);
+                this.webBrowser.Document.GetElementById("dhq3").Click += new HtmlElementEventHandler(Dhq_Click);
 
-                this.webBrowser.Document.GetElementById("dhq4").Click -= new HtmlElementEventHandler(Form1_Click);
-                this.webBrowser.Document.GetElementById("dhq4").Click += new HtmlElementEventHandler(Form1_Click);
+                this.webBrowser.Document.GetElementById("dhq4").Click -= new HtmlElementEventHandler(Dhq_Click);
+                this.webBrowser.Document.GetElementById("dhq4").Click += new HtmlElementEventHandler(Dhq_Click);
             }
         }
 
@@ -97,7 +97,7 @@ namespace BRITEZA.RENRILIN.AddIns
         private exeFileDownloadHelper hp;
         private string currentFileName;
 
-        private void Form1_Click(object sender, HtmlElementEventArgs e)
+        private void Dhq_Click(object sender, HtmlElementEventArgs e)
         {
             this.ClearCache();
             HtmlElement el = (HtmlElement)sender;
