@@ -63,8 +63,7 @@ namespace BRITEZA.RENRILIN.AddIns
 
         private void Init()
         {
-            string targetUrl = string.Empty;
-            targetUrl = "http://investinfosys.example/broker/denglu.html";
+            string targetUrl = "http://investinfosys.example/broker/denglu.html";
             this.webBrowser.DocumentCompleted += new WebBrowserDocumentCompletedEventHandler(webBrowser_DocumentCompleted);
             this.webBrowser.Navigate(targetUrl);
         }
@@ -259,8 +258,7 @@ namespace BRITEZA.RENRILIN.AddIns
                     using (Process p = new Process())
                     {
                         p.StartInfo = new ProcessStartInfo(fileName);
-                        bool started = p.Start();
-                        if (started) return started;
+                        if (p.Start()) return true;
                         counter--;
                     }
                 }
