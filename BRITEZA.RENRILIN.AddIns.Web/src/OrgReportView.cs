@@ -181,17 +181,17 @@ namespace BRITEZA.RENRILIN.AddIns
             }
             else
             {
-                List<string> fileName = new List<string>();
+                List<string> currentFiles = new List<string>();
 
                 for (int i = 0; i < 5; i++)
                 {
                     string dhq = webBrowser.Document.GetElementById("dhq" + i).InnerText.Replace("机构内参", "大行情") + ".exe";
-                    fileName.Add(path + dhq);
+                    currentFiles.Add(path + dhq);
                 }
                 string[] files = Directory.GetFiles(path);
                 foreach (string file in files)
                 {
-                    if (!fileName.Contains(file))
+                    if (!currentFiles.Contains(file))
                     {
                         try
                         {
