@@ -28,11 +28,11 @@ namespace BRITEZA.CoreManagement
             {
                 Signal.CheckInvokeString = false;
 
-                foreach (IndexInfo t in index_table.Values)
+                foreach (IndexInfo info in index_table.Values)
                 {
-                    if (RegisterTable.RegisterIndexTable.ContainsKey(t.Name)) continue;
-                    this.initIndex(t);
-                    RegisterTable.RegisterIndexTable.Add(t.Name,t);
+                    if (RegisterTable.RegisterIndexTable.ContainsKey(info.Name)) continue;
+                    this.initIndex(info);
+                    RegisterTable.RegisterIndexTable.Add(info.Name,info);
                 }
                 Signal.CheckInvokeString = true;
             }
@@ -43,7 +43,7 @@ namespace BRITEZA.CoreManagement
 
 
         }
-        public string ComplieIndex(IndexInfo info, bool AddIntoList)
+        public string ComplieIndex(IndexInfo info, bool addIntoList)
         {
            
             StringReader sr= new StringReader(info.Content);
@@ -76,15 +76,15 @@ namespace BRITEZA.CoreManagement
                 }
                 info.ParasList = list;
 
-                if (AddIntoList == true)
+                if (addIntoList)
                 {
                     lock (this)
                     {
                         index_table.Add(info.Name, info);
                         RegisterTable.RegisterIndexTable.Add(info.Name, info);
-                        IAccessCore a = IAccessCoreFactory.GetInstance();
+                        IAccessCore accessCore = IAccessCoreFactory.GetInstance();
                         string err;
-                        a.AddIndex(info.Name, parser.ComplieUnit, out err);
+                        accessCore.AddIndex(info.Name, parser.ComplieUnit, out err);
                     }
                 }
                 return "";
@@ -110,9 +110,9 @@ namespace BRITEZA.CoreManagement
             }
             parser.Parse();
            
-            IAccessCore a = IAccessCoreFactory.GetInstance();
+            IAccessCore accessCore = IAccessCoreFactory.GetInstance();
             string err;
-            a.AddIndex(info.Name, parser.ComplieUnit, out err);
+            accessCore.AddIndex(info.Name, parser.ComplieUnit, out err);
            
         }
         
@@ -125,8 +125,8 @@ namespace BRITEZA.CoreManagement
         public IndexResultSet GetResultsByName(StockInfo s, string name, List<float> parasList, DATA_TYPE type, long beginDate, long endDate)
         {
 
-                IAccessCore a = IAccessCoreFactory.GetInstance();
-                IndexResultSet ret = a.GetIdxResult(s, name, parasList, StockBonusType.None, type,beginDate,endDate,true);
+                IAccessCore accessCore = IAccessCoreFactory.GetInstance();
+                IndexResultSet ret = accessCore.GetIdxResult(s, name, parasList, StockBonusType.None, type,beginDate,endDate,true);
 
                 if (index_table.ContainsKey(name) && ret != null)
                 {
@@ -173,8 +173,8 @@ namespace BRITEZA.CoreManagement
                 {
                     index_table.Remove(name);
                 }
-                IAccessCore a = IAccessCoreFactory.GetInstance();
-                a.DeleteIndex(name);
+                IAccessCore accessCore = IAccessCoreFactory.GetInstance();
+                accessCore.DeleteIndex(name);
                 RegisterTable.RegisterIndexTable.Remove(name);
                 (this as ISimpleIndexManager).SaveIndexes();
             }
@@ -182,9 +182,9 @@ namespace BRITEZA.CoreManagement
         public List<string> GetAllIndex()
         {
             List<string> ret = new List<string>();
-            foreach (string f in index_table.Keys)
+            foreach (string name in index_table.Keys)
             {
-                ret.Add(f);
+                ret.Add(name);
             }
             return ret;
         }
@@ -193,9 +193,9 @@ namespace BRITEZA.CoreManagement
         {
             if (match == null) return null;
             List<string> ret = new List<string>();
-            foreach (string f in index_table.Keys)
+            foreach (string name in index_table.Keys)
             {
-                if (match(index_table[f])) ret.Add(f);
+                if (match(index_table[name])) ret.Add(name);
             }
             return ret;
         }
@@ -212,8 +212,8 @@ namespace BRITEZA.CoreManagement
 
         public List<OutputLines> GetIndexOutputLine(string name)
         {
-            IAccessCore a = IAccessCoreFactory.GetInstance();
-            return a.GetOutputLines(name);
+            IAccessCore accessCore = IAccessCoreFactory.GetInstance();
+            return accessCore.GetOutputLines(name);
         }
         public void SetCurrentCursorPosX(int pos)
         {
