@@ -100,7 +100,6 @@ namespace BRITEZA.CoreManagement
         }
         private void initIndex(IndexInfo info)
         {
-            IComplieUnit u = new ComplieUnit();
             StringReader sr = new StringReader(info.Content);
             IParser parser = ParserFactory.CreateParser(SupportedLanguage.FML, sr);
             List<Paras_Def> pl = info.ParasList;
@@ -176,7 +175,7 @@ namespace BRITEZA.CoreManagement
                 IAccessCore accessCore = IAccessCoreFactory.GetInstance();
                 accessCore.DeleteIndex(name);
                 RegisterTable.RegisterIndexTable.Remove(name);
-                (this as ISimpleIndexManager).SaveIndexes();
+                SaveIndexes();
             }
         }
         public List<string> GetAllIndex()
