@@ -63,7 +63,7 @@ namespace BRITEZA.CoreManagement
         /// </summary>
         public bool AddCustomIndex(CustomIndex index, out string err)
         {
-            BRITEZA.IndexCenterCore.IAccessCore factory = BRITEZA.IndexCenterCore.IAccessCoreFactory.GetInstance();
+            BRITEZA.IndexCenterCore.IAccessCore accessCore = BRITEZA.IndexCenterCore.IAccessCoreFactory.GetInstance();
             String name = index.Name;
             if (RegisterTable.RegisterIndexTable.ContainsKey(name))
             {

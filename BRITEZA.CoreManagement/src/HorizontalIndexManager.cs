@@ -78,7 +78,7 @@ namespace BRITEZA.CoreManagement
             // MaxTime is the last date already stored, so only later dates are processed.
             // ResetHorizontalIndex sets it to 0 to force a full recalculation.
             long maxTime = horizontalIndex.MaxTime;
-            IAccessCore vm = IAccessCoreFactory.GetInstance();
+            IAccessCore accessCore = IAccessCoreFactory.GetInstance();
             // Both maps are keyed by date. unsatisfiedStock is filled only on the condition path
             // and is read only by the cut and clear step below.
             Dictionary<long, List<StockInfo>> satisfiedStock = new Dictionary<long, List<StockInfo>>();
@@ -144,7 +144,7 @@ namespace BRITEZA.CoreManagement
                     }
                     // Only the first output line is read. CheckCondition accepts a condition only
                     // if it has exactly one output.
-                    IndexResultSet resultSet = vm.GetIdxResult(stockInfo, unit, null, StockBonusType.FORWARD, type, beginDate, endDate,false,false);
+                    IndexResultSet resultSet = accessCore.GetIdxResult(stockInfo, unit, null, StockBonusType.FORWARD, type, beginDate, endDate,false,false);
                     if (resultSet == null || resultSet.Lines == null || resultSet.Lines.Count == 0)
                     {
                         continue;
@@ -297,7 +297,7 @@ namespace BRITEZA.CoreManagement
                             results[j] = horizontalIndex.EmptyType == EmptyValue.CLEAR_PROCESSING ? 0 : float.NaN;
                             continue;
                         }
-                        resultSet = vm.GetIdxResult(stockInfo, varArray[0], null, StockBonusType.FORWARD,type, beginDate, endDate,false);
+                        resultSet = accessCore.GetIdxResult(stockInfo, varArray[0], null, StockBonusType.FORWARD,type, beginDate, endDate,false);
                         if (resultSet != null && resultSet.Lines != null && resultSet.Lines.Count != 0)
                         {
                             OutputLines outPutResult = resultSet.Lines[0];
