@@ -228,16 +228,16 @@ namespace BRITEZA.CoreManagement
                 foreach (KeyValuePair<long, List<StockInfo>> p in satisfiedStock)
                 {
                     long t = p.Key;
-                    List<StockInfo> h = p.Value;
-                    h.Clear();
-                    h.AddRange(stockRanges);
+                    List<StockInfo> stocks = p.Value;
+                    stocks.Clear();
+                    stocks.AddRange(stockRanges);
                     if (!unsatisfiedStock.ContainsKey(t))
                     {
                         continue;
                     }
-                    foreach (StockInfo u in unsatisfiedStock[t])
+                    foreach (StockInfo stock in unsatisfiedStock[t])
                     {
-                        h.Remove(u);
+                        stocks.Remove(stock);
                     }
                 }
             }
@@ -614,7 +614,7 @@ namespace BRITEZA.CoreManagement
         /// <summary>
         /// 根据横向计算函数，计算得到当日横向指标的值
         /// </summary>
-        private float CalcHorizontalIndexByFunc(StockInfo[] s_arrs, int stock_total_num, float[] results, EmptyValue type, CountingMethods method)
+        private float CalcHorizontalIndexByFunc(StockInfo[] stocks, int stockTotalNum, float[] results, EmptyValue type, CountingMethods method)
         {
             // Only the daily results are aggregated. An unknown method gives NaN.
             switch (method)
