@@ -92,7 +92,7 @@ namespace BRITEZA.CoreManagement
                     // The first pass reports progress from 0 to just under 0.5, and the
                     // aggregation pass covers 0.5 to 1. For example, with 200 stocks, stock 100
                     // gives 100 / 400 = 0.25.
-                    rate = (float)i / (float)(stockRanges.Length * 2);
+                    rate = (float)i / (stockRanges.Length * 2);
                     StockInfo stockInfo = stockRanges[i];
                     long[] dateArray = dataProvider.GetDateArray(stockInfo, type, beginDate, endDate);
                     if (dateArray == null)
@@ -135,7 +135,7 @@ namespace BRITEZA.CoreManagement
                 }
                 for (int i = 0; i < stockRanges.Length; i++)
                 {
-                    rate = (float)i / (float)(stockRanges.Length * 2);
+                    rate = (float)i / (stockRanges.Length * 2);
                     StockInfo stockInfo = stockRanges[i];
                     long[] dateArray = dataProvider.GetDateArray(stockInfo, type, beginDate, endDate);
                     if (dateArray == null)
@@ -266,7 +266,7 @@ namespace BRITEZA.CoreManagement
             for(int i=0;i<count;i++)
             {
                 // For example, with count 50 and i 25, this gives 0.5 + 25 / 100 = 0.75.
-                rate = 0.50f + (float)i / (float)(count * 2);
+                rate = 0.50f + (float)i / (count * 2);
                 StockInfo[] sList = selectedItem[i].StockList;
                 long date = selectedItem[i].Date;
                 float[] results = new float[sList.Length];
