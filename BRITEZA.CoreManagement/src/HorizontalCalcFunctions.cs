@@ -50,9 +50,7 @@ namespace BRITEZA.CoreManagement
                 NumOfValid++;
                 result += numbers[i];
             }
-            float ave;
-            ave = NumOfValid == 0 ? 0 : (result / NumOfValid);
-            return ave;
+            return NumOfValid == 0 ? 0 : (result / NumOfValid);
         }
         public static float Max(float[] numbers)
         {
@@ -83,8 +81,7 @@ namespace BRITEZA.CoreManagement
             // entries give 0.4. An empty array gives 0/0, which is NaN.
             float total = numbers.Length;
             float num = CalcStockNum(numbers);
-            float percent = num / total;
-            return percent;
+            return num / total;
         }
 
         #endregion
