@@ -166,13 +166,13 @@ namespace BRITEZA.CoreManagement
 
         public static long String2Long(string str)
         {
-            string s1 = str.Substring(0, 4);
-            string s2 = str.Substring(5, 2);
-            string s3 = str.Substring(8, 2);
-            long l1 = Convert.ToInt32(s1);
-            long l2 = Convert.ToInt32(s2);
-            long l3 = Convert.ToInt32(s3);
-            return (l1 * 10000 + l2 * 100 + l3) * 10000;
+            string yearText = str.Substring(0, 4);
+            string monthText = str.Substring(5, 2);
+            string dayText = str.Substring(8, 2);
+            long year = Convert.ToInt32(yearText);
+            long month = Convert.ToInt32(monthText);
+            long day = Convert.ToInt32(dayText);
+            return (year * 10000 + month * 100 + day) * 10000;
         }
 
         public static string Long2String(long l)
@@ -192,13 +192,13 @@ namespace BRITEZA.CoreManagement
 
         public static DateTime String2DateTime(string str)
         {
-            string s1 = str.Substring(0, 4);
-            string s2 = str.Substring(5, 2);
-            string s3 = str.Substring(8, 2);
-            long l1 = Convert.ToInt32(s1);
-            long l2 = Convert.ToInt32(s2);
-            long l3 = Convert.ToInt32(s3);
-            return new DateTime((int)l1, (int)l2, (int)l3);
+            string yearText = str.Substring(0, 4);
+            string monthText = str.Substring(5, 2);
+            string dayText = str.Substring(8, 2);
+            long year = Convert.ToInt32(yearText);
+            long month = Convert.ToInt32(monthText);
+            long day = Convert.ToInt32(dayText);
+            return new DateTime((int)year, (int)month, (int)day);
 
         }
         public static string DateTime2String(DateTime dt)
