@@ -151,8 +151,7 @@ namespace BRITEZA.CoreManagement
             long yyyy = l / 100000000;
             long MM = (l / 1000000) - (yyyy * 100);
             long dd = (l / 10000) - (yyyy * 10000) - (MM * 100);
-            DateTime dt = new DateTime((int)yyyy, (int)MM, (int)dd);
-            return dt;
+            return new DateTime((int)yyyy, (int)MM, (int)dd);
         }
 
         /// <summary>
