@@ -69,9 +69,9 @@ namespace BRITEZA.CoreManagement
         public IGroupNode AddAChild(GroupNodeType gnt,string name,IndexType idxtype,bool isSystem)
         {
             if (nodeType == GroupNodeType.Leaf) return null;
-            GroupNode t= new GroupNode(gnt, name, this,isSystem,idxtype);
-            children.Add(t);
-            return t;
+            GroupNode child= new GroupNode(gnt, name, this,isSystem,idxtype);
+            children.Add(child);
+            return child;
         }
         public void InsertAChild(int index, IGroupNode node)
         {
