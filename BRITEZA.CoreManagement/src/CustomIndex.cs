@@ -48,7 +48,7 @@ namespace BRITEZA.CoreManagement
             indexValueType = CustomIndexValueType.AllIndexValue;
         }
 
-        public new string Password
+        public string Password
         {
             set { password = value; }
         }

@@ -29,7 +29,7 @@ namespace BRITEZA.CoreManagement
         /// Write-only, so it can be checked only through Decryption. It starts null, so HasPassword
         /// is false until a non-empty value is set.
         /// </summary>
-        public new string Password
+        public string Password
         {
             set { password = value; }
         }
