@@ -458,9 +458,9 @@ namespace ZenvaDex
                     // Worked example: ConvertRatio 2 and HandselRatio 3 give ratio 0.5 and divisor
                     // 1.5, so a pre-event close of 15.0 becomes 10.0 and its volume is multiplied
                     // by 1.5.
-                    float ratio = (float)stockBonus.Items[i].ConvertRatio / 10.0f + (float)stockBonus.Items[i].HandselRatio / (10.0f),
-                         con_price = (float)stockBonus.Items[i].MixPrice * (float)stockBonus.Items[i].MixRatio / (10.0f),
-                         con_ratio = 1.0f + (float)stockBonus.Items[i].MixRatio / (10.0f),
+                    float ratio = stockBonus.Items[i].ConvertRatio / 10.0f + stockBonus.Items[i].HandselRatio / (10.0f),
+                         con_price = stockBonus.Items[i].MixPrice * stockBonus.Items[i].MixRatio / (10.0f),
+                         con_ratio = 1.0f + stockBonus.Items[i].MixRatio / (10.0f),
                          divisor = 1.0f + ratio,
                         bonus = stockBonus.Items[i].Bonus;
                     // The search resumes after the previous item's bar, so the bonus items must be
@@ -575,9 +575,9 @@ namespace ZenvaDex
                     adjust_start_index = 0;
                 for (int i = adjust_start_index; i < stockBonus.Items.Count; i++)
                 {
-                    float ratio = (float)stockBonus.Items[i].ConvertRatio / 10.0f + (float)stockBonus.Items[i].HandselRatio / (10.0f),
-                        con_price = (float)stockBonus.Items[i].MixPrice * (float)stockBonus.Items[i].MixRatio / (10.0f),
-                        con_ratio = 1.0f + (float)stockBonus.Items[i].MixRatio / (10.0f),
+                    float ratio = stockBonus.Items[i].ConvertRatio / 10.0f + stockBonus.Items[i].HandselRatio / (10.0f),
+                        con_price = stockBonus.Items[i].MixPrice * stockBonus.Items[i].MixRatio / (10.0f),
+                        con_ratio = 1.0f + stockBonus.Items[i].MixRatio / (10.0f),
                         divisor = 1.0f + ratio;
                     for (int j = adjust_index + 1; j < kd.dates.Length; j++)
                     {
