@@ -23,7 +23,7 @@ namespace ZenvaDex
         /// so all callers share one cache.
         /// </summary>
         private static IDataProvider iProvider;
-        private static IRealTimeDataMgr mgr2;
+        private static IRealTimeDataMgr realTimeDataMgr;
         private const int MaxBuffer = 30;
         private HistoryKData[] DayKDataBuffer = new HistoryKData[MaxBuffer];
         private HistoryKData[] CalcKDataBuffer = new HistoryKData[MaxBuffer];
@@ -45,7 +45,7 @@ namespace ZenvaDex
             }
             // The real-time manager is replaced on every call, even when the instance already
             // exists, so the latest caller's manager is the one used.
-            mgr2 = mgr;
+            realTimeDataMgr = mgr;
             return iProvider;
         }
         private MktData StkMktBytesToStruct(byte[] arr, int begin)
@@ -56,15 +56,15 @@ namespace ZenvaDex
                 // array before the raw pointer read.
                 if (begin < 0 || begin > arr.Length || arr.Length - begin < sizeof(MktData)) throw new ArgumentException();
 
-                MktData str;
-                fixed (byte* pBytes1 = arr)
+                MktData record;
+                fixed (byte* pBytes = arr)
                 {
                     // The struct is copied straight from memory, so its in-memory layout must
                     // match the file record byte for byte.
-                    str = *(MktData*)(pBytes1 + begin);
+                    record = *(MktData*)(pBytes + begin);
                 }
 
-                return str;
+                return record;
             }
         }
         private HistoryKData GetHistoryKData(StockInfo s, StockBonusType bonusType, DATA_TYPE type, bool isRealTime)
@@ -72,9 +72,9 @@ namespace ZenvaDex
             HistoryKData data = null;
             // Real-time data is used only when it is for the requested stock. Otherwise it falls
             // back to the local files.
-            if (isRealTime && mgr2 != null)
+            if (isRealTime && realTimeDataMgr != null)
             {
-                data = mgr2.GetCurrentQuoteData();
+                data = realTimeDataMgr.GetCurrentQuoteData();
                 if (data == null || !StockInfo.Equal(s, data.Stock))
                 {
                     data = GetLocalHistoryKData(s, bonusType, type);
@@ -85,7 +85,7 @@ namespace ZenvaDex
                     // rebuilt from the base series held by the manager and cached per stock.
                     if (type != data.type)
                     {
-                        HistoryKData newData = mgr2.CurrentBaseQuoteData;
+                        HistoryKData newData = realTimeDataMgr.CurrentBaseQuoteData;
                         if (newData == null) return null;
                         int index = FindCacheRealTimeData(s, type);
                         // If the live base can't produce the requested period (minute versus day
@@ -173,7 +173,7 @@ namespace ZenvaDex
         private HistoryKData GetDBData(StockInfo s)
         {
             HistoryKData data = null;
-            string strDataPath1 = "";
+            string strDataPath = "";
 
             List<long> lngDate = new List<long>();
             List<float> fHighs = new List<float>();
@@ -187,30 +187,30 @@ namespace ZenvaDex
             // checked and the method returns null.
             if (s.MarketType == MarketType.SZ)
             {
-                strDataPath1 = "sz\\" + s.StockCode + "\\sz" + s.StockCode + ".dat";
+                strDataPath = "sz\\" + s.StockCode + "\\sz" + s.StockCode + ".dat";
             }
             else if (s.MarketType == MarketType.SH)
             {
-                strDataPath1 = "sh\\" + s.StockCode + "\\sh" + s.StockCode + ".dat";
+                strDataPath = "sh\\" + s.StockCode + "\\sh" + s.StockCode + ".dat";
             }
             int StkMktSize = Marshal.SizeOf(typeof(MktData));
-            var d1 = Path.Combine(dbPath, strDataPath1);
-            if (!File.Exists(Path.Combine(dbPath, strDataPath1))) return null;
+            var d1 = Path.Combine(dbPath, strDataPath);
+            if (!File.Exists(Path.Combine(dbPath, strDataPath))) return null;
 
-            byte[] arr1 = File.ReadAllBytes(Path.Combine(dbPath, strDataPath1));
+            byte[] bytes = File.ReadAllBytes(Path.Combine(dbPath, strDataPath));
 
             // A trailing partial record shorter than MktData is ignored.
-            for (int i = 0; i + StkMktSize <= arr1.Length;i += StkMktSize )
+            for (int i = 0; i + StkMktSize <= bytes.Length;i += StkMktSize )
             {
-                MktData s1 = StkMktBytesToStruct(arr1, i);
-                lngDate.Add(s1.date);
+                MktData record = StkMktBytesToStruct(bytes, i);
+                lngDate.Add(record.date);
                 // Prices are stored as integers in hundredths, so a stored 1234 becomes 12.34.
-                fHighs.Add((float)(s1.high * 0.01));
-                fLows.Add((float)(s1.low * 0.01));
-                fOpens.Add((float)(s1.open * 0.01));
-                fCloses.Add((float)(s1.close * 0.01));
-                fVols.Add(s1.vol);
-                fAmounts.Add(s1.value);
+                fHighs.Add((float)(record.high * 0.01));
+                fLows.Add((float)(record.low * 0.01));
+                fOpens.Add((float)(record.open * 0.01));
+                fCloses.Add((float)(record.close * 0.01));
+                fVols.Add(record.vol);
+                fAmounts.Add(record.value);
             }
             data = new HistoryKData(s, StockBonusType.FORWARD_ADJUST, DATA_TYPE.DAY, fHighs.ToArray(), fOpens.ToArray(), fLows.ToArray(), fCloses.ToArray(), fVols.ToArray(), fAmounts.ToArray(), lngDate.ToArray());
             return data;
@@ -1138,21 +1138,21 @@ namespace ZenvaDex
         {
             int count = 0;
 
-            string strDataPath1 = "";
+            string strDataPath = "";
 
             if (s.MarketType == MarketType.SZ)
             {
-                strDataPath1 = "sz\\" + s.StockCode + "\\sz" + s.StockCode + ".dat";
+                strDataPath = "sz\\" + s.StockCode + "\\sz" + s.StockCode + ".dat";
             }
             else if (s.MarketType == MarketType.SH)
             {
-                strDataPath1 = "sh\\" + s.StockCode + "\\sh" + s.StockCode + ".dat";
+                strDataPath = "sh\\" + s.StockCode + "\\sh" + s.StockCode + ".dat";
             }
             int StkMktSize = Marshal.SizeOf(typeof(MktData));
             // A missing file or an unknown market (empty path) counts as no data.
-            if (!File.Exists(Path.Combine(dbPath, strDataPath1))) return 0;
-            byte[] arr1 = File.ReadAllBytes(Path.Combine(dbPath, strDataPath1));
-            count = arr1.Length / StkMktSize;
+            if (!File.Exists(Path.Combine(dbPath, strDataPath))) return 0;
+            byte[] bytes = File.ReadAllBytes(Path.Combine(dbPath, strDataPath));
+            count = bytes.Length / StkMktSize;
             return count;
         }
 
