@@ -1158,17 +1158,17 @@ namespace ZenvaDex
 
         public IndustryInfo[] GetAllIndustryType()
         {
-            string strDatePath1 = string.Format("{0}\\{1}", "StockData", "StockGroup.db");
+            string strDataPath = string.Format("{0}\\{1}", "StockData", "StockGroup.db");
 
 
             //指数类板块名称数组
-            string[] strArray = new string[] { "市场类板块", "证监会行业板块", "地域类", "概念板块", "指数成分板块", "自定义板块", "自选股板块" };
+            string[] categoryNames = new string[] { "市场类板块", "证监会行业板块", "地域类", "概念板块", "指数成分板块", "自定义板块", "自选股板块" };
 
             int begin = 0;
             List<IndustryInfo> listDataInfo = new List<IndustryInfo>();
 
             byte[] data;
-            using (FileStream fileStream = new FileStream(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, strDatePath1), FileMode.Open))
+            using (FileStream fileStream = new FileStream(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, strDataPath), FileMode.Open))
             {
                 using (GZipStream gzipStream = new GZipStream(fileStream, CompressionMode.Decompress,true))
                 {
@@ -1195,11 +1195,11 @@ namespace ZenvaDex
             }
             Dictionary<int, List<StockGroupItem>> parentInfo = new Dictionary<int, List<StockGroupItem>>();
 
-            int[] arrValue = new int[7];
+            int[] categoryIds = new int[categoryNames.Length];
 
-            for (int i = 0; i < arrValue.Length; i++)
+            for (int i = 0; i < categoryIds.Length; i++)
             {
-                arrValue[i] = int.MinValue;
+                categoryIds[i] = int.MinValue;
             }
 
             // Each group record is 64 bytes: 4 ID, 1 name length, 50 name, 4 parent ID, 1 type and
@@ -1235,13 +1235,13 @@ namespace ZenvaDex
 
                 begin += 4;//1 id + 3 其他
 
-                // Only the children of the top-level category groups named in strArray are
+                // Only the children of the top-level category groups named in categoryNames are
                 // returned, grouped by parent ID.
-                for (var j = 0; j < strArray.Length; j++)
+                for (var j = 0; j < categoryNames.Length; j++)
                 {
-                    if (groupName == strArray[j])
+                    if (groupName == categoryNames[j])
                     {
-                        arrValue[j] = groupID;
+                        categoryIds[j] = groupID;
                         break;
                     }
                 }
@@ -1251,7 +1251,7 @@ namespace ZenvaDex
             }
             // Categories whose names were not found keep int.MinValue, which is not a key, so they
             // are skipped.
-            foreach (var i in arrValue)
+            foreach (var i in categoryIds)
             {
                 if (!parentInfo.ContainsKey(i))
                     continue;
@@ -1303,21 +1303,21 @@ namespace ZenvaDex
 
         public StockInfo[] GetStockInfoByIndustryType(IndustryInfo[] IndustryTypes, PlateSets setType)
         {
-            string strDatePath1 = string.Format("{0}\\{1}", "StockData", "StockGroupMapping.db");
-            strDatePath1 = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, strDatePath1);
-            if (false == File.Exists(strDatePath1))
+            string strDataPath = string.Format("{0}\\{1}", "StockData", "StockGroupMapping.db");
+            strDataPath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, strDataPath);
+            if (false == File.Exists(strDataPath))
                 return null;
             byte[] data = null;
             int position = 0;
             List<StockGroupMappingItem> listAll = new List<StockGroupMappingItem>();
             List<StockGroupMappingItem> listData = new List<StockGroupMappingItem>();
-            using (FileStream fileStream = new FileStream(strDatePath1, FileMode.Open))
+            using (FileStream fileStream = new FileStream(strDataPath, FileMode.Open))
             {
                 using (GZipStream gzipStream = new GZipStream(fileStream, CompressionMode.Decompress,true))
                 {
                     var buffer = new byte[4];
-                    var setionPos = fileStream.Length - 4;
-                    fileStream.Position = setionPos;
+                    var sizePosition = fileStream.Length - 4;
+                    fileStream.Position = sizePosition;
                     fileStream.Read(buffer, 0, 4);
                     fileStream.Position = 0;
                     var dataLength = BitConverter.ToInt32(buffer, 0);
@@ -1345,8 +1345,8 @@ namespace ZenvaDex
                 position++;
 
                 //Code
-                String szCode = Encoding.Unicode.GetString(data, position, 12);
-                mi.StockCode = new StockCode(market, szCode);
+                String code = Encoding.Unicode.GetString(data, position, 12);
+                mi.StockCode = new StockCode(market, code);
                 position += 12;
 
                 //板块数
@@ -1367,7 +1367,7 @@ namespace ZenvaDex
             // two give every stock.
             if (setType == PlateSets.UNION)
             {
-                List<StockGroupMappingItem> listAll2 = new List<StockGroupMappingItem>();
+                List<StockGroupMappingItem> unionList = new List<StockGroupMappingItem>();
                 int len = listAll.Count;
                 for (int i = 0; i < len; i++)
                 {
@@ -1375,16 +1375,16 @@ namespace ZenvaDex
                     {
                         if (listAll[i].GroupIDs.IndexOf(IndustryTypes[j].IndustryId) >= 0)
                         {
-                            listAll2.Add(listAll[i]);
+                            unionList.Add(listAll[i]);
                             break;
                         }
                     }
                 }
-                listData = listAll2;
+                listData = unionList;
             }
             else if (setType == PlateSets.INTERSECTION)
             {
-                List<StockGroupMappingItem> listAll3 = new List<StockGroupMappingItem>();
+                List<StockGroupMappingItem> intersectionList = new List<StockGroupMappingItem>();
                 int len = listAll.Count;
                 for (int i = 0; i < len; i++)
                 {
@@ -1402,13 +1402,13 @@ namespace ZenvaDex
                     {
                         continue;
                     }
-                    listAll3.Add(listAll[i]);
+                    intersectionList.Add(listAll[i]);
                 }
-                listData = listAll3;
+                listData = intersectionList;
             }
             else if (setType == PlateSets.DIFFERENCE)
             {
-                List<StockGroupMappingItem> listAll3 = new List<StockGroupMappingItem>();
+                List<StockGroupMappingItem> differenceList = new List<StockGroupMappingItem>();
                 int len = listAll.Count;
                 for (int i = 0; i < len; i++)
                 {
@@ -1425,9 +1425,9 @@ namespace ZenvaDex
                     {
                         continue;
                     }
-                    listAll3.Add(listAll[i]);
+                    differenceList.Add(listAll[i]);
                 }
-                listData = listAll3;
+                listData = differenceList;
             }
 
             // An unknown set type leaves listData empty, so the result is an empty array.
