@@ -1477,7 +1477,7 @@ namespace ZenvaDex
         /// </summary>
         /// <param name="type">REPORT_TYPE类型</param>
         /// <returns>返回对应的string</returns>
-        private string ParseReportTypeString1(REPORT_TYPE type)
+        private string ParseReportTypeFullName(REPORT_TYPE type)
         {
             string key = "";
             switch (type)
@@ -1497,7 +1497,7 @@ namespace ZenvaDex
         /// </summary>
         /// <param name="type">REPORT_TYPE类型</param>
         /// <returns>返回对应的string</returns>
-        private string ParseReportTypeString2(REPORT_TYPE type)
+        private string ParseReportTypeShortName(REPORT_TYPE type)
         {
             string key = "";
             switch (type)
@@ -1591,20 +1591,20 @@ namespace ZenvaDex
         {
             // The market is put in the millions digit: SH adds 1000000 and SZ adds 2000000. A
             // non-numeric code adds nothing.
-            int lngCdeIdx = 0;
+            int innerCode = 0;
             switch (s.MarketType)
             {
                 case MarketType.SH:
-                    lngCdeIdx += 1000000;
+                    innerCode += 1000000;
                     break;
                 case MarketType.SZ:
-                    lngCdeIdx += 2000000;
+                    innerCode += 2000000;
                     break;
             }
-            int i = 0;
-            if (int.TryParse(s.StockCode, out i))
-                lngCdeIdx += i;
-            return lngCdeIdx;
+            int codeNumber = 0;
+            if (int.TryParse(s.StockCode, out codeNumber))
+                innerCode += codeNumber;
+            return innerCode;
         }
 
         private BRITEZA.RENRILIN.Entity.StockBonus GetStockBonusByStockInfo(StockInfo info)
