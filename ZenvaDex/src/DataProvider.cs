@@ -144,8 +144,7 @@ namespace ZenvaDex
             // This is a direct-mapped cache: two stocks whose inner codes are equal modulo 30
             // evict each other. For example, SH 600000 gives 1600000 and slot 10.
             var index = innerCode % MaxBuffer;
-            HistoryKData data;
-            data = DayKDataBuffer[index];
+            HistoryKData data = DayKDataBuffer[index];
             // The slot is checked by inner code, because the slot alone can belong to another
             // stock.
             if (data == null || innerCode != GetInnerCode(data.Stock))
@@ -172,7 +171,6 @@ namespace ZenvaDex
         }
         private HistoryKData GetDBData(StockInfo s)
         {
-            HistoryKData data = null;
             string strDataPath = "";
 
             List<long> lngDate = new List<long>();
@@ -194,7 +192,6 @@ namespace ZenvaDex
                 strDataPath = "sh\\" + s.StockCode + "\\sh" + s.StockCode + ".dat";
             }
             int StkMktSize = Marshal.SizeOf(typeof(MktData));
-            var d1 = Path.Combine(dbPath, strDataPath);
             if (!File.Exists(Path.Combine(dbPath, strDataPath))) return null;
 
             byte[] bytes = File.ReadAllBytes(Path.Combine(dbPath, strDataPath));
@@ -212,8 +209,7 @@ namespace ZenvaDex
                 fVols.Add(record.vol);
                 fAmounts.Add(record.value);
             }
-            data = new HistoryKData(s, StockBonusType.FORWARD_ADJUST, DATA_TYPE.DAY, fHighs.ToArray(), fOpens.ToArray(), fLows.ToArray(), fCloses.ToArray(), fVols.ToArray(), fAmounts.ToArray(), lngDate.ToArray());
-            return data;
+            return new HistoryKData(s, StockBonusType.FORWARD_ADJUST, DATA_TYPE.DAY, fHighs.ToArray(), fOpens.ToArray(), fLows.ToArray(), fCloses.ToArray(), fVols.ToArray(), fAmounts.ToArray(), lngDate.ToArray());
         }
 
         public long[] GetDateArray(StockInfo s, DATA_TYPE type, long preDate, long postDate)
@@ -224,8 +220,7 @@ namespace ZenvaDex
 
         public long[] GetDateArray(StockInfo s, DATA_TYPE type, long preDate, long postDate, bool useRealTime)
         {
-            HistoryKData data = null;
-            data = GetHistoryKData(s, StockBonusType.FORWARD_ADJUST, type, useRealTime);
+            HistoryKData data = GetHistoryKData(s, StockBonusType.FORWARD_ADJUST, type, useRealTime);
             return GetDate(data, preDate, postDate);
         }
 
@@ -539,12 +534,11 @@ namespace ZenvaDex
                 }
                 // The result is tagged BACKWARD_ADJUST even though the loaded raw data was tagged
                 // FORWARD_ADJUST. The cache in GetLocalHistoryKData uses these tags.
-                HistoryKData k = new HistoryKData(kd.Stock, StockBonusType.BACKWARD_ADJUST, kd.type, highslist,
+                return new HistoryKData(kd.Stock, StockBonusType.BACKWARD_ADJUST, kd.type, highslist,
                         openslist,
                         lowslist,
                         closeslist, volslist,
                         kd.amounts, kd.dates);
-                return k;
             }
             else
                 return kd;
@@ -643,12 +637,11 @@ namespace ZenvaDex
                             }
                         }
                 }
-                HistoryKData k = new HistoryKData(kd.Stock, StockBonusType.BACKWARD_ADJUST, kd.type, highslist,
+                return new HistoryKData(kd.Stock, StockBonusType.BACKWARD_ADJUST, kd.type, highslist,
                         openslist,
                         lowslist,
                         closeslist, volslist,
                         kd.amounts, kd.dates);
-                return k;
             }
             else
                 return kd;
@@ -969,7 +962,7 @@ namespace ZenvaDex
                     amountlist2.Insert(0, tempAmount);
                     datelist2.Insert(0, tempLng);
                 }
-                HistoryKData k = new HistoryKData(dayK.Stock, dayK.bonusType, ktype,
+                return new HistoryKData(dayK.Stock, dayK.bonusType, ktype,
                     highslist2.ToArray(),
                     openslist2.ToArray(),
                     lowslist2.ToArray(),
@@ -977,8 +970,6 @@ namespace ZenvaDex
                     vollist2.ToArray(),
                     amountlist2.ToArray(),
                     datelist2.ToArray());
-
-                return k;
             }
             // 没有数据返回原数据
             return dayK;
@@ -1122,7 +1113,7 @@ namespace ZenvaDex
                     count = 0;
                 }
             }
-            HistoryKData k = new HistoryKData(min5K.Stock, min5K.bonusType, kType,
+            return new HistoryKData(min5K.Stock, min5K.bonusType, kType,
                 hList.ToArray(),
                 oList.ToArray(),
                 lList.ToArray(),
@@ -1130,14 +1121,10 @@ namespace ZenvaDex
                 vList.ToArray(),
                 aList.ToArray(),
                 dList.ToArray());
-
-            return k;            
         }
 
         public int GetDataCount(StockInfo s, DATA_TYPE type, long preDate, long postDate)
         {
-            int count = 0;
-
             string strDataPath = "";
 
             if (s.MarketType == MarketType.SZ)
@@ -1152,8 +1139,7 @@ namespace ZenvaDex
             // A missing file or an unknown market (empty path) counts as no data.
             if (!File.Exists(Path.Combine(dbPath, strDataPath))) return 0;
             byte[] bytes = File.ReadAllBytes(Path.Combine(dbPath, strDataPath));
-            count = bytes.Length / StkMktSize;
-            return count;
+            return bytes.Length / StkMktSize;
         }
 
         public IndustryInfo[] GetAllIndustryType()
@@ -1263,8 +1249,7 @@ namespace ZenvaDex
                     listDataInfo.Add(new IndustryInfo(item.Name, item.ID));
                 }
             }
-            IndustryInfo[] result = listDataInfo.ToArray();
-            return result;
+            return listDataInfo.ToArray();
         }
 
         private bool IsForbiddenPlate(string name)
@@ -1295,8 +1280,7 @@ namespace ZenvaDex
                 si.MarketType = (stockGroupMappingItemList[i].StockCode.Exchange == ExchangeType.SH_STOCK) ? MarketType.SH : MarketType.SZ;
                 stockInfoList.Add(si);
             }
-            StockInfo[] stockInfoArray = stockInfoList.ToArray();
-            return stockInfoArray;
+            return stockInfoList.ToArray();
         }
 
         
@@ -1431,8 +1415,7 @@ namespace ZenvaDex
             }
 
             // An unknown set type leaves listData empty, so the result is an empty array.
-            StockInfo[] stockInfo = GetStockInfoFromPlate(listData);
-            return stockInfo;
+            return GetStockInfoFromPlate(listData);
         }
 
         public StockInfo[] GetDefaultStockRange()
@@ -1446,8 +1429,7 @@ namespace ZenvaDex
                     listResult.Add(info);
                 }
             }
-            StockInfo[] result = listResult.ToArray();
-            return result;
+            return listResult.ToArray();
         }
 
         /// <summary>
@@ -1514,8 +1496,7 @@ namespace ZenvaDex
         }
         public TransferDataItem GetQuoteFinanceData(StockInfo s, int data_type, REPORT_TYPE type, int offset)
         {
-            TransferDataItem tdItem = null;           
-            return tdItem;
+            return null;
         }
         public TransferDataItem GetLatestQuoteFinanceData(StockInfo s, int data_id)
         {
@@ -1554,22 +1535,18 @@ namespace ZenvaDex
         
         public string GetStockNameByStockCode(StockInfo s)
         {
-            string strStockName = "";
-            strStockName = BRITEZA.IndexCenterCore.Common.ClientDataProvider.GetNameByStockInfo(s);
-            return strStockName;
+            return BRITEZA.IndexCenterCore.Common.ClientDataProvider.GetNameByStockInfo(s);
         }
 
         private long ParseString(string s)
         {
             DateTime dt = DateTime.Parse(s);
             // The packed form is yyyyMMddHHmm: 2015-03-02 09:35 becomes 201503020935.
-            long lngTime = dt.Year * 100000000L + dt.Month * 1000000L + dt.Day * 10000L + dt.Hour * 100L + dt.Minute;
-            return lngTime;
+            return dt.Year * 100000000L + dt.Month * 1000000L + dt.Day * 10000L + dt.Hour * 100L + dt.Minute;
         }
         private long ParseDateTime(DateTime dt)
         {
-            long lngTime = dt.Year * 100000000L + dt.Month * 1000000L + dt.Day * 10000L + dt.Hour * 100L + dt.Minute;
-            return lngTime;
+            return dt.Year * 100000000L + dt.Month * 1000000L + dt.Day * 10000L + dt.Hour * 100L + dt.Minute;
         }
         private DateTime GetDateTime(long l)
         {
@@ -1637,11 +1614,10 @@ namespace ZenvaDex
 
         private int FindCacheRealTimeData(StockInfo info, DATA_TYPE type)
         {
-            int result = -1;
             for (int i = 0; i < MaxBuffer; i++)
             {
                 RealTimeBaseData bd = RealTimeDataBuffer[i];
-                if ((bd == null))
+                if (bd == null)
                 {
                     continue;
                 }
@@ -1649,11 +1625,10 @@ namespace ZenvaDex
                 {
                     // Each lookup raises the visit count, and the eviction below uses that count.
                     bd.VisitCount += 1;
-                    result = i;
-                    return result;
+                    return i;
                 }
             }
-            return result;
+            return -1;
         }
 
 
