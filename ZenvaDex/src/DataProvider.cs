@@ -297,13 +297,13 @@ namespace ZenvaDex
             return GetDayData(data, preDate, postDate, data_name);
         }
 
-        private float[] GetDayDataNoDate(HistoryKData data, string type)
+        private float[] GetDayDataNoDate(HistoryKData data, string dataName)
         {
             int length = data.dates.Length;
             float[] fValue = new float[length];
             for (int i = 0; i < length; i++)
             {
-                fValue[i] = GetVal(data, type, i);
+                fValue[i] = GetVal(data, dataName, i);
             }
             return fValue;
         }
@@ -311,7 +311,7 @@ namespace ZenvaDex
         /// Bars after postdate are skipped from the end. The kept bars are the leading ones, so
         /// index i maps straight into the shorter array.
         /// </summary>
-        private float[] GetDayDataPost(HistoryKData data, long postdate, string type)
+        private float[] GetDayDataPost(HistoryKData data, long postdate, string dataName)
         {
             float[] dataArray = null;
             int count = data.dates.Length;
@@ -326,11 +326,11 @@ namespace ZenvaDex
                 // If every date is after postdate, the array is never created and null is
                 // returned, not an empty array.
                 if (dataArray == null) dataArray = new float[count - j];
-                dataArray[i] = GetVal(data, type, i);
+                dataArray[i] = GetVal(data, dataName, i);
             }
             return dataArray;
         }
-        private float[] GetDayDataPre(HistoryKData data, long predate, string type)
+        private float[] GetDayDataPre(HistoryKData data, long predate, string dataName)
         {
             float[] dataArray = null;
             int count = data.dates.Length;
@@ -347,23 +347,23 @@ namespace ZenvaDex
 
                 // If every date is before predate, this returns null rather than an empty array.
                 if (dataArray == null) dataArray = new float[count - j];
-                dataArray[i - j] = GetVal(data, type, i);
+                dataArray[i - j] = GetVal(data, dataName, i);
             }
             return dataArray;
         }
-        private List<float> GetDayDataBoth(HistoryKData data, long predate, long postdate, string type)
+        private List<float> GetDayDataBoth(HistoryKData data, long predate, long postdate, string dataName)
         {
             List<float> dataList = new List<float>();
             for (int i = 0; i < data.dates.Length; i++)
             {
                 long lngTime = data.dates[i];
                 if (lngTime < predate || lngTime > postdate) continue;
-                dataList.Add(GetVal(data, type, i));
+                dataList.Add(GetVal(data, dataName, i));
             }
             return dataList;
         }
 
-        private float[] GetDayData(HistoryKData data, long predate, long postdate, string type)
+        private float[] GetDayData(HistoryKData data, long predate, long postdate, string dataName)
         {
             if (data == null)
             {
@@ -373,22 +373,22 @@ namespace ZenvaDex
             //加载全部数据
             if (predate == 0 && postdate == 0)
             {
-                dataArray = GetDayDataNoDate(data, type);
+                dataArray = GetDayDataNoDate(data, dataName);
             }
             //加载至最新日期相关的数据
             else if (predate == 0 && postdate != 0)
             {
-                dataArray = GetDayDataPost(data, postdate, type);
+                dataArray = GetDayDataPost(data, postdate, dataName);
             }
             //加载最初日期相关的数据
             else if (predate != 0 && postdate == 0)
             {
-                dataArray = GetDayDataPre(data, predate, type);
+                dataArray = GetDayDataPre(data, predate, dataName);
             }
             //加载开始日期到最新日期相关的数据
             else if (predate != 0 && postdate != 0)
             {
-                dataArray = GetDayDataBoth(data, predate, postdate, type).ToArray();
+                dataArray = GetDayDataBoth(data, predate, postdate, dataName).ToArray();
             }
             return dataArray;
         }
@@ -396,10 +396,10 @@ namespace ZenvaDex
         /// <summary>
         /// An unknown field name gives 0 for every bar, with no error.
         /// </summary>
-        private float GetVal(HistoryKData data, string type, int pos)
+        private float GetVal(HistoryKData data, string dataName, int pos)
         {
             float dataVal = 0.0f;
-            switch (type)
+            switch (dataName)
             {
                 case "high":
                     dataVal = data.highs[pos];
