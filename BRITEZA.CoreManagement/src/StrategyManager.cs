@@ -24,15 +24,15 @@ namespace BRITEZA.CoreManagement
         /// null if the strategy is unknown. It returns an empty StrategyResult, with no dates and
         /// no display settings, when neither condition yields results.
         /// </summary>
-        public StrategyResult GetStrategyResultByStockInfo(StockInfo info, string strategyNames, DATA_TYPE type)
+        public StrategyResult GetStrategyResultByStockInfo(StockInfo info, string strategyName, DATA_TYPE type)
         {
          
-            if (!strategyTable.ContainsKey(strategyNames))
+            if (!strategyTable.ContainsKey(strategyName))
                 return null;
 
             IDataProvider dp = CommonDataSource.DataSource;
 
-            Strategy sty = strategyTable[strategyNames];
+            Strategy sty = strategyTable[strategyName];
             string buyerIndexText = sty.GetBuyerIndexText();
             string sellerIndexText = sty.GetSellerIndexText();
 
@@ -103,9 +103,9 @@ namespace BRITEZA.CoreManagement
         /// </summary>
         public bool InitStrategys()
         {
-            string xmlDir = sysdir + @"\strategy.dat";
+            string path = sysdir + @"\strategy.dat";
             strategyTable.Clear();
-            strategyTable = Utility.DeserializeObject<Dictionary<string , Strategy>>(xmlDir);
+            strategyTable = Utility.DeserializeObject<Dictionary<string , Strategy>>(path);
 
             if (strategyTable == null)
             {
@@ -135,8 +135,8 @@ namespace BRITEZA.CoreManagement
         }
         public bool SaveStrategys()
         {
-            string xmlDir = sysdir + @"\strategy.dat";
-            if (Utility.SerializeObject(xmlDir, strategyTable))
+            string path = sysdir + @"\strategy.dat";
+            if (Utility.SerializeObject(path, strategyTable))
                 return true;
 
             return false;
@@ -644,18 +644,18 @@ namespace BRITEZA.CoreManagement
             if (ir != null && ir.Lines != null && ir.Lines.Count != 0)
             {
 
-                OutputLines output_1 = ir.Lines[0];
+                OutputLines output = ir.Lines[0];
 
                 List<long> selected_dates = new List<long>();
 
-                if (output_1.ValueType == Value_Type.Array)
+                if (output.ValueType == Value_Type.Array)
                 {
 
                     // Array outputs are read index by index against the date array. This assumes
                     // the output is no longer than the date series.
-                    for (int k = 0; k < output_1.Length; k++)
+                    for (int k = 0; k < output.Length; k++)
                     {
-                        float indexValue = output_1.CurrentValues[k];
+                        float indexValue = output.CurrentValues[k];
 
 
 
@@ -667,11 +667,11 @@ namespace BRITEZA.CoreManagement
 
 
                 }
-                else if (output_1.ValueType == Value_Type.Single)
+                else if (output.ValueType == Value_Type.Single)
                 {
                     // A scalar output applies to every bar: if it is true, every date in range is
                     // selected.
-                    float indexValue = output_1.CurrentValue;
+                    float indexValue = output.CurrentValue;
 
                     if (float.IsNaN(indexValue) || indexValue == 0)
                     {
@@ -747,7 +747,7 @@ namespace BRITEZA.CoreManagement
             float[] low = dp.GetQuoteData(s, "low", bonusType, type, 0, 0, useRealTimeData);
             long[] to_date = dp.GetDateArray(s, type, 0, 0, useRealTimeData);
 
-            int R = EvaluateDays;                                           // the days used for statistics
+            int statisticDays = EvaluateDays;                               // the days used for statistics
             int n = sty.WinnerLoserSellerpoint.Days;                        // length of dependence numbers
             bool hasStatisticResult = true;                                 // whether do the statistics analysis
             int[] bestResults = null;
@@ -758,17 +758,17 @@ namespace BRITEZA.CoreManagement
             int worstValue = 0;
             
 
-            // A null pst means no statistics are wanted. R then falls back to the exit window
-            // length, and the best and worst arrays are never allocated.
+            // A null pst means no statistics are wanted. statisticDays then falls back to the exit
+            // window length, and the best and worst arrays are never allocated.
             if (pst == null)                                                // there is no need to do statistic operations
             {
                 hasStatisticResult = false;
-                R = sty.WinnerLoserSellerpoint.Days;
+                statisticDays = sty.WinnerLoserSellerpoint.Days;
             }
             else
             {
-                bestResults = new int[R];
-                worstResult = new int[R];
+                bestResults = new int[statisticDays];
+                worstResult = new int[statisticDays];
             }
             int i = 0;
             int count = buyerDates.Length;
@@ -873,7 +873,7 @@ namespace BRITEZA.CoreManagement
 
                     if (hasStatisticResult)
                     {
-                        for (int j = i + 1; j <= i + R; j++)
+                        for (int j = i + 1; j <= i + statisticDays; j++)
                         {
                             if (j >= close.Length)
                                 break;
@@ -884,9 +884,9 @@ namespace BRITEZA.CoreManagement
 
                             float tempProfit = (currentMax - buyerPrice) / buyerPrice * 100;
                             float tempLoss = (currentMin - buyerPrice) / buyerPrice * 100;
-                            // dayIndex runs from 0 to R-1, where 0 is the first bar after the buy.
-                            // This matches the arrays sized with EvaluateDays in ProfitStatistic
-                            // and here.
+                            // dayIndex runs from 0 to statisticDays-1, where 0 is the first bar
+                            // after the buy. This matches the arrays sized with EvaluateDays in
+                            // ProfitStatistic and here.
                             int dayIndex = j - i - 1;
 
                             if (tempProfit > bestProfit)
