@@ -77,7 +77,7 @@ namespace BRITEZA.CoreManagement
                 for (int i = 0; i < buyerDates.Length ; i++)
                 {
                     buyerResults[i] = new BuyerResult();
-                    buyerResults[i].BuyerDate = (buyerDates[i]);
+                    buyerResults[i].BuyerDate = buyerDates[i];
                 }
             }
             if (buyerResults != null|| sellerDates !=null)
@@ -217,7 +217,7 @@ namespace BRITEZA.CoreManagement
             int len = stockarray.Length;
             for (int i = 0; i < len; i++)
             {
-                rate = (float)i / (float)len;
+                rate = (float)i / len;
                 long[] buyerDates = null;
                 long[] sellerDates = null;
                 StockInfo s = stockarray[i];
@@ -341,8 +341,7 @@ namespace BRITEZA.CoreManagement
             dir += @"/strategy/";
             string path = dir + filename;
             
-            EvaluationResult res = Utility.DeserializeObject<EvaluationResult>(path);
-            return res;
+            return Utility.DeserializeObject<EvaluationResult>(path);
 
             
         }
@@ -360,10 +359,9 @@ namespace BRITEZA.CoreManagement
 
             for (int i = 0; i < files.Length; i++)
             {
-                string temp = files[i];
                 // Keeps the bare name, without the folder and ".est", as the load and delete
                 // methods expect.
-                evaluationResultList.Add(Path.GetFileNameWithoutExtension(temp));
+                evaluationResultList.Add(Path.GetFileNameWithoutExtension(files[i]));
             }
         }
         public bool DeleteSavedEvaluationResult(string filename)
@@ -395,9 +393,8 @@ namespace BRITEZA.CoreManagement
 
             for (int i = 0; i < files.Length; i++)
             {
-                string temp = files[i];
                 // Keeps the bare name, without the folder and ".sec".
-                sectorList.Add(Path.GetFileNameWithoutExtension(temp));
+                sectorList.Add(Path.GetFileNameWithoutExtension(files[i]));
             }
         }
         /// <summary>
@@ -455,8 +452,7 @@ namespace BRITEZA.CoreManagement
             dir += @"/strategy/";
             string path = dir + name;
 
-            IList<StockInfo> res = Utility.DeserializeObject<IList<StockInfo>>(path);
-            return res;
+            return Utility.DeserializeObject<IList<StockInfo>>(path);
 
         }
         #endregion
@@ -1015,7 +1011,7 @@ namespace BRITEZA.CoreManagement
             {
                 // get required data 
                 StockInfo s = sprimres.Stock;
-                float[] close = dp.GetQuoteData(s, "close", StockBonusType.Price, ev.DataType, ev.EvaluateStartTime, ev.EvaluateEndTime); ;
+                float[] close = dp.GetQuoteData(s, "close", StockBonusType.Price, ev.DataType, ev.EvaluateStartTime, ev.EvaluateEndTime);
                 long[] date = dp.GetDateArray(s, ev.DataType, ev.EvaluateStartTime, ev.EvaluateEndTime);
                 if (date == null || date.Length == 0)
                 {
@@ -1032,7 +1028,6 @@ namespace BRITEZA.CoreManagement
                 {
                     for (int i = 0; i < sprimres.BuyerDates.Length; i++)
                     {
-                        int Flag = 0;
                         BuyerResult br = sprimres.BuyerDates[i];
                         long sigDate = br.BuyerDate;
 
@@ -1056,7 +1051,6 @@ namespace BRITEZA.CoreManagement
                             float yield = (br.BuyerPrice == 0) ? 0 : (br.LastSellerPrice - br.BuyerPrice) / br.BuyerPrice * 100;
                             unfinishedList.Add(yield);
                             efs.UnfinishedSignalNum++;
-                            Flag++;
                             continue;
                         }
 
@@ -1071,7 +1065,6 @@ namespace BRITEZA.CoreManagement
                             float yield = (br.BuyerPrice == 0) ? 0 : (lastClose - br.BuyerPrice) / br.BuyerPrice * 100;
                             unfinishedList.Add(yield);
                             efs.UnfinishedSignalNum++;
-                            Flag++;
                             continue;
                         }
 
@@ -1081,13 +1074,11 @@ namespace BRITEZA.CoreManagement
                         {
                             successList.Add(sucYield);
                             efs.SuccessSignalNum++;
-                            Flag++;
                         }
                         else
                         {
                             failList.Add(sucYield);
                             efs.FailSignalNum++;
-                            Flag++;
                         }
                     }
 
