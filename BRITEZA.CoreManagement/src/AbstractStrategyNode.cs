@@ -67,32 +67,29 @@ namespace BRITEZA.CoreManagement
         {
             // A period that fails to parse counts as 0, and fractions are truncated toward zero,
             // so "2.7" becomes 2.
-            float x1;
-            float.TryParse(firstPeriod,out x1);
+            float first;
+            float.TryParse(firstPeriod,out first);
 
-            float x2;
-            float.TryParse(secondPeriod,out x2);
+            float second;
+            float.TryParse(secondPeriod,out second);
 
-            int y1=(int)x1;
-            int y2 = (int)x2;
+            int period1=(int)first;
+            int period2 = (int)second;
 
-            // Swap so y1 is never above y2, making the order of the two periods irrelevant; e.g.
-            // "5" and "2" give y1 = 2, y2 = 5.
-            if(!( y2 >= y1 ))
+            // Swap so period1 is never above period2, making the order of the two periods
+            // irrelevant; e.g. "5" and "2" give period1 = 2, period2 = 5.
+            if(!( period2 >= period1 ))
             {
-                y1=(int)x2;
-                y2 = (int)x1;
+                period1=(int)second;
+                period2 = (int)first;
             }
 
-            string HHVString = "";
-            string LLVString = "";
-            string MAString = "";
             // Window length is inclusive: periods 2 to 5 give 4 bars.
-            HHVString = string.Format("HHV({0}, {1})", s,GetSpan(y1,y2));
-            LLVString = string.Format("LLV({0}, {1})", s, GetSpan(y1, y2));
-            MAString = string.Format("MA({0}, {1})", s, GetSpan(y1, y2));
+            string HHVString = string.Format("HHV({0}, {1})", s,GetSpan(period1,period2));
+            string LLVString = string.Format("LLV({0}, {1})", s, GetSpan(period1, period2));
+            string MAString = string.Format("MA({0}, {1})", s, GetSpan(period1, period2));
                      
-            if (y1 == 0)
+            if (period1 == 0)
             {
                 if (type == 0) return HHVString;
                 if (type == 1) return LLVString;
@@ -100,15 +97,15 @@ namespace BRITEZA.CoreManagement
             }
             else
             {
-                string s2 = "";
-                if (type == 0) s2 = HHVString;
+                string windowString = "";
+                if (type == 0) windowString = HHVString;
                 else
-                    if (type == 1) s2 = LLVString;
+                    if (type == 1) windowString = LLVString;
                     else
-                        if (type == 2) s2 = MAString;
-                // A nonzero start shifts the window back y1 bars; periods 2 and 5 with type 0 give
-                // REF(HHV(s, 4), 2).
-                return string.Format("REF({0}, {1})", s2, y1);
+                        if (type == 2) windowString = MAString;
+                // A nonzero start shifts the window back period1 bars; periods 2 and 5 with type 0
+                // give REF(HHV(s, 4), 2).
+                return string.Format("REF({0}, {1})", windowString, period1);
             }
 
             return "";
@@ -173,7 +170,7 @@ namespace BRITEZA.CoreManagement
                 strBuilder.Append(s);
                 strBuilder.Append('"');
             }
-            int leftBraceIndex = strBuilder.Length - 1;
+            int closingQuoteIndex = strBuilder.Length - 1;
 
             // Datatype 0 (daily) and any value outside 1 to 7 leave the quoted name without a
             // suffix.
@@ -183,25 +180,25 @@ namespace BRITEZA.CoreManagement
                     //不添加任何字符串
                     break;
                 case 1:
-                    strBuilder.Insert(leftBraceIndex, "WEEK");
+                    strBuilder.Insert(closingQuoteIndex, "WEEK");
                     break;
                 case 2:
-                    strBuilder.Insert(leftBraceIndex, "MONTH");
+                    strBuilder.Insert(closingQuoteIndex, "MONTH");
                     break;
                 case 3:
-                    strBuilder.Insert(leftBraceIndex, "YEAR");
+                    strBuilder.Insert(closingQuoteIndex, "YEAR");
                     break;
                 case 4:
-                    strBuilder.Insert(leftBraceIndex, "MIN5");
+                    strBuilder.Insert(closingQuoteIndex, "MIN5");
                     break;
                 case 5:
-                    strBuilder.Insert(leftBraceIndex, "MIN15");
+                    strBuilder.Insert(closingQuoteIndex, "MIN15");
                     break;
                 case 6:
-                    strBuilder.Insert(leftBraceIndex, "MIN30");
+                    strBuilder.Insert(closingQuoteIndex, "MIN30");
                     break;
                 case 7:
-                    strBuilder.Insert(leftBraceIndex, "MIN60");
+                    strBuilder.Insert(closingQuoteIndex, "MIN60");
                     break;
             }
 
