@@ -207,57 +207,58 @@ namespace BRITEZA.CoreManagement
 
         public override string GenerateCode()
         {
-            float f1, f2, f3;
+            float first, second, thresholdValue;
             // Unparsable periods become 0 and are truncated toward zero. The two window periods
-            // are swapped so that i1 <= i2.
-            float.TryParse(firstPeriod, out f1);
-            float.TryParse(secondPeriod, out f2);
-            float.TryParse(period, out f3);
-            int i1 = (int)f1;
-            int i2 = (int)f2;
-            int i3 = (int)f3;
-            if (i2 < i1)
+            // are swapped so that period1 <= period2.
+            float.TryParse(firstPeriod, out first);
+            float.TryParse(secondPeriod, out second);
+            float.TryParse(period, out thresholdValue);
+            int period1 = (int)first;
+            int period2 = (int)second;
+            int threshold = (int)thresholdValue;
+            if (period2 < period1)
             {
-                i1 = (int)f2;
-                i2 = (int)f1;
+                period1 = (int)second;
+                period2 = (int)first;
             }
-            string s1 = GenerateIndexOrNumElement(element1, dataType);
-            string s2 = GenerateIndexOrNumElement(element2, dataType);
-            // s3 compares element1 with element2 on each bar. s4 is the threshold operator:
-            // opType2 0 gives ">=", 1 gives "<=" and 2 gives "<>". Any other value keeps the
-            // default ">=".
-            string s3 = GetSymbal(opType1);
-            string s4 = ">=";
+            string elemString1 = GenerateIndexOrNumElement(element1, dataType);
+            string elemString2 = GenerateIndexOrNumElement(element2, dataType);
+            // symbol compares element1 with element2 on each bar. thresholdSymbol is the threshold
+            // operator: opType2 0 gives ">=", 1 gives "<=" and 2 gives "<>". Any other value keeps
+            // the default ">=".
+            string symbol = GetSymbal(opType1);
+            string thresholdSymbol = ">=";
             switch (opType2)
             {
                 case 0:
-                    s4 = ">=";
+                    thresholdSymbol = ">=";
                     break;
                 case 1:
-                    s4 = "<=";
+                    thresholdSymbol = "<=";
                     break;
                 case 2:
-                    s4 = "<>";
+                    thresholdSymbol = "<>";
                     break;
             }
-            // s5 counts the bars in the window on which element1 relates to element2 by s3.
-            string s5 = string.Format("COUNT({0} {1} {2}, {3})", s1, s3, s2, GetSpan(i1, i2));
+            // countString counts the bars in the window on which element1 relates to element2 by
+            // symbol.
+            string countString = string.Format("COUNT({0} {1} {2}, {3})", elemString1, symbol, elemString2, GetSpan(period1, period2));
 
             // Negative periods give an empty string, which a parent LogicNode drops.
-            if (i2 < i1 || i1 < 0 || i2 < 0)
+            if (period2 < period1 || period1 < 0 || period2 < 0)
                 return "";
 
             // When period is 0, the bare count is returned with no threshold and no shift.
-            // Otherwise the count is shifted back i1 bars and compared with period using s4. For
-            // example, periods 3 and 10, opType2 1 and period 4 give "REF(COUNT(A op B, span), 3)
-            // <= 4".
-            if (i3 == 0)
+            // Otherwise the count is shifted back period1 bars and compared with period using
+            // thresholdSymbol. For example, periods 3 and 10, opType2 1 and period 4 give
+            // "REF(COUNT(A op B, span), 3) <= 4".
+            if (threshold == 0)
             {
-                return s5;
+                return countString;
             }
             else
             {
-                return string.Format("REF({0}, {1}) {2} {3}", s5, i1, s4, i3);
+                return string.Format("REF({0}, {1}) {2} {3}", countString, period1, thresholdSymbol, threshold);
             }
         }
 

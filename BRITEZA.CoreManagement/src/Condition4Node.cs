@@ -143,38 +143,39 @@ namespace BRITEZA.CoreManagement
 
         public override string GenerateCode()
         {
-            string s1 = GenerateIndexOrNumElement(element, dataType);
-            float f1, f2;
+            string elemString = GenerateIndexOrNumElement(element, dataType);
+            float first, second;
             // TryParse leaves 0 when parsing fails, so a blank or non-numeric period counts as 0.
             // Values are parsed as float and then truncated toward zero, so "2.9" becomes 2.
-            float.TryParse(firstPeriod, out f1);
-            float.TryParse(secondPeriod, out f2);
-            int i1 = (int)f1;
-            int i2 = (int)f2;
+            float.TryParse(firstPeriod, out first);
+            float.TryParse(secondPeriod, out second);
+            int period1 = (int)first;
+            int period2 = (int)second;
 
             // opType 1 selects ">". Any other value selects "<".
-            String s2 = "<";
-            if (opType == 1) s2 = ">";
+            String symbol = "<";
+            if (opType == 1) symbol = ">";
 
-            // The periods may be entered in either order. They are swapped so that i1 <= i2.
-            if (i2 < i1)
+            // The periods may be entered in either order. They are swapped so that
+            // period1 <= period2.
+            if (period2 < period1)
             {
-                i1 = (int)f2;
-                i2 = (int)f1;
+                period1 = (int)second;
+                period2 = (int)first;
             }
 
             // After the swap, only negative periods are left to reject. The empty result is
             // dropped by a parent LogicNode.
-            if (i2 < i1 || i1 < 0 || i2 < 0)
+            if (period2 < period1 || period1 < 0 || period2 < 0)
                 return "";
 
-            // When i1 is 0 the window ends at the current bar, so no outer REF is needed.
-            // Otherwise the whole ALL is shifted back i1 bars. For example, element X with periods
-            // 3 and 10 and opType 0 gives "REF(ALL(REF(X, 1) < X, span), 3)", where span comes
-            // from GetSpan(3, 10).
-            if (i1 == 0)
-                return string.Format("ALL(REF({0}, 1) {1} {2}, {3})", s1, s2, s1, GetSpan(i1, i2));
-            return string.Format("REF(ALL(REF({0}, 1) {1} {2}, {3}), {4})", s1, s2, s1, GetSpan(i1, i2), i1);
+            // When period1 is 0 the window ends at the current bar, so no outer REF is needed.
+            // Otherwise the whole ALL is shifted back period1 bars. For example, element X with
+            // periods 3 and 10 and opType 0 gives "REF(ALL(REF(X, 1) < X, span), 3)", where span
+            // comes from GetSpan(3, 10).
+            if (period1 == 0)
+                return string.Format("ALL(REF({0}, 1) {1} {2}, {3})", elemString, symbol, elemString, GetSpan(period1, period2));
+            return string.Format("REF(ALL(REF({0}, 1) {1} {2}, {3}), {4})", elemString, symbol, elemString, GetSpan(period1, period2), period1);
         }
     }
 }

@@ -144,36 +144,37 @@ namespace BRITEZA.CoreManagement
 
         public override string GenerateCode()
         {
-            string s1 = GenerateIndexOrNumElement(element, dataType);
+            string elemString = GenerateIndexOrNumElement(element, dataType);
             
-            float f1, f2, f3;
+            float first, second, timesValue;
             // A period or count that fails to parse becomes 0. Parsed values are truncated toward
             // zero, so "4.7" times becomes 4.
-            float.TryParse(firstPeriod, out f1);
-            float.TryParse(secondPeriod,out f2);
-            float.TryParse(times, out f3);
+            float.TryParse(firstPeriod, out first);
+            float.TryParse(secondPeriod,out second);
+            float.TryParse(times, out timesValue);
 
-            int i1 = (int)f1;
-            int i2 = (int)f2;
-            int i3 = (int)f3;
+            int period1 = (int)first;
+            int period2 = (int)second;
+            int count = (int)timesValue;
             
-            // The periods are swapped so that i1 <= i2, whichever order they were entered in.
-            if (i2 < i1)
+            // The periods are swapped so that period1 <= period2, whichever order they were
+            // entered in.
+            if (period2 < period1)
             {
-                i1 = (int)f2;
-                i2 = (int)f1;
+                period1 = (int)second;
+                period2 = (int)first;
             }
 
             // Negative periods produce an empty string, which a parent LogicNode leaves out.
-            if (i2 < i1 || i1 < 0 || i2 < 0)
+            if (period2 < period1 || period1 < 0 || period2 < 0)
                 return "";
 
-            // When i1 is 0 the count runs up to the current bar. Otherwise the count is shifted
-            // back i1 bars, and in both cases it must equal the count exactly. For example,
+            // When period1 is 0 the count runs up to the current bar. Otherwise the count is shifted
+            // back period1 bars, and in both cases it must equal the count exactly. For example,
             // element X with periods 5 and 20 and times 3 gives "REF(COUNT(X, span), 5) = 3".
-            if(i1==0)
-                return string.Format("COUNT({0}, {1}) = {2}", s1, GetSpan(i1, i2), i3);
-            return string.Format("REF(COUNT({0}, {1}), {2}) = {3}", s1, GetSpan(i1, i2), i1, i3);
+            if(period1==0)
+                return string.Format("COUNT({0}, {1}) = {2}", elemString, GetSpan(period1, period2), count);
+            return string.Format("REF(COUNT({0}, {1}), {2}) = {3}", elemString, GetSpan(period1, period2), period1, count);
         }
     }
 }

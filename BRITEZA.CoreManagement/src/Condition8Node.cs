@@ -184,52 +184,52 @@ namespace BRITEZA.CoreManagement
 
         public override string GenerateCode()
         {
-            string s0 = GenerateIndexOrNumElement(element, dataType);
-            float f1, f2;
+            string elemString = GenerateIndexOrNumElement(element, dataType);
+            float first, second;
             // Periods that fail to parse become 0 and are truncated toward zero. They are swapped
-            // so that i1 <= i2.
-            float.TryParse(firstPeriod, out f1);
-            float.TryParse(secondPeriod, out f2);
-            int i1 = (int)f1;
-            int i2 = (int)f2;
-            if (i2 < i1)
+            // so that period1 <= period2.
+            float.TryParse(firstPeriod, out first);
+            float.TryParse(secondPeriod, out second);
+            int period1 = (int)first;
+            int period2 = (int)second;
+            if (period2 < period1)
             {
-                i1 = (int)f2;
-                i2 = (int)f1;
+                period1 = (int)second;
+                period2 = (int)first;
             }
 
-            float num1 = 0;
-            float num2 = 0;
+            float firstValue = 0;
+            float secondValue = 0;
             // Non-numeric bounds become 0. secondElement matters only when opType is 5.
-            float.TryParse(firstElement, out num1);
-            float.TryParse(secondElement, out num2);
-            string s1 = GetSymbal(opType);
+            float.TryParse(firstElement, out firstValue);
+            float.TryParse(secondElement, out secondValue);
+            string symbol = GetSymbal(opType);
             // All candidate expressions are built before the range check. They are returned only
             // after the negative-period test passes.
-            string s2 = string.Format("ALL({0} {1} {2}, {3})", s0, s1, num1, GetSpan(i1, i2));
-            string s3 = string.Format("BETWEEN({0}, {1}, {2})", s0, num1, num2);
-            string s4 = string.Format("ALL({0}, {1})", s3, GetSpan(i1, i2));
+            string allCompareString = string.Format("ALL({0} {1} {2}, {3})", elemString, symbol, firstValue, GetSpan(period1, period2));
+            string betweenString = string.Format("BETWEEN({0}, {1}, {2})", elemString, firstValue, secondValue);
+            string allBetweenString = string.Format("ALL({0}, {1})", betweenString, GetSpan(period1, period2));
 
             // Negative periods give an empty string, which a parent LogicNode drops.
-            if (i2 < i1 || i1 < 0 || i2 < 0)
+            if (period2 < period1 || period1 < 0 || period2 < 0)
                 return "";
 
-            // opType 5 requires every bar in the window to lie between num1 and num2. Other opType
-            // values compare every bar with num1 using the symbol from GetSymbal. When i1 is 0 the
-            // window ends at the current bar; otherwise the result is shifted back i1 bars. For
-            // example, element X with periods 2 and 8, opType 5 and bounds 10 and 20 gives
-            // "REF(ALL(BETWEEN(X, 10, 20), span), 2)".
-            if (i1 == 0)
+            // opType 5 requires every bar in the window to lie between firstValue and secondValue.
+            // Other opType values compare every bar with firstValue using the symbol from GetSymbal.
+            // When period1 is 0 the window ends at the current bar; otherwise the result is shifted
+            // back period1 bars. For example, element X with periods 2 and 8, opType 5 and bounds
+            // 10 and 20 gives "REF(ALL(BETWEEN(X, 10, 20), span), 2)".
+            if (period1 == 0)
             {
                 if (opType != 5)
-                    return s2;
-                return s4;
+                    return allCompareString;
+                return allBetweenString;
             }
             else
             {
                 if (opType != 5)
-                    return string.Format("REF({0}, {1})", s2, i1);
-                return string.Format("REF({0}, {1})", s4, i1);
+                    return string.Format("REF({0}, {1})", allCompareString, period1);
+                return string.Format("REF({0}, {1})", allBetweenString, period1);
             }
         }
     }
