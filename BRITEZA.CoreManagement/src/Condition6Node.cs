@@ -235,7 +235,7 @@ namespace BRITEZA.CoreManagement
         {
             // The symbol is used only by cases 0 to 4, but it is computed before the switch for
             // every opType1.
-            string s0 = GetSymbal(opType1);
+            string symbol = GetSymbal(opType1);
             string s1 = GenerateIndexOrNumElement(element, dataType);
             switch(opType1)
             {
@@ -246,7 +246,7 @@ namespace BRITEZA.CoreManagement
                 case 4:
                     // The same formatted element s1 is passed to the helper as the series the band
                     // expression is built from, so both sides refer to one element.
-                    return string.Format("{0} {1} {2}", s1, s0,GenerateHHV_LLV_MAString(s1,opType2,firstPeriod,secondPeriod));
+                    return string.Format("{0} {1} {2}", s1, symbol,GenerateHHV_LLV_MAString(s1,opType2,firstPeriod,secondPeriod));
                 case 5:
                     // opType3, firstPeriod2 and secondPeriod2 are read only here. In the other
                     // cases they have no effect on the output.

@@ -163,17 +163,17 @@ namespace BRITEZA.CoreManagement
 
         public override string GenerateCode()
         {
-            // flag is true only when numorpercent is 1. When flag is true, the value is divided by
-            // 100 and compared with a difference divided by s2. When flag is false, the raw value
-            // is compared with the plain difference.
-            bool flag = false;
+            // isPercent is true only when numorpercent is 1. When isPercent is true, the value is
+            // divided by 100 and compared with a difference divided by s2. When isPercent is false,
+            // the raw value is compared with the plain difference.
+            bool isPercent = false;
             string s1 = GenerateIndexOrNumElement(element1, dataType);
             string s2 = GenerateIndexOrNumElement(element2, dataType);
             float f1 = 0;
             // An unparsable value becomes 0.
             float.TryParse(value,out f1);
-            if (numorpercent == 1) flag = true;
-            if (flag) f1 /= 100;
+            if (numorpercent == 1) isPercent = true;
+            if (isPercent) f1 /= 100;
             
             // Cases 0 and 1 require element1 above element2, with (s1 - s2) at most or at least
             // the value. Cases 2 and 3 require element1 below element2, with (s2 - s1) compared
@@ -182,19 +182,19 @@ namespace BRITEZA.CoreManagement
             switch (opType)
             {
                 case 0:
-                    if (flag)
+                    if (isPercent)
                         return string.Format("({0} > {1}) && ({2} - {3})/{4} <= {5}", s1, s2, s1, s2, s2, f1);
                     return string.Format("({0} > {1}) && ({2} - {3}) <= {4}", s1, s2, s1, s2, f1);
                 case 1:
-                    if (flag)
+                    if (isPercent)
                         return string.Format("({0} > {1}) && ({2} - {3})/{4} >= {5}", s1, s2, s1, s2, s2, f1);
                     return string.Format("({0} > {1}) && ({2} - {3}) >= {4}", s1, s2, s1, s2, f1);
                 case 2:
-                    if (flag)
+                    if (isPercent)
                         return string.Format("({0} < {1}) && ({2} - {3})/{4} <= {5}", s1, s2, s2, s1, s2, f1);
                     return string.Format("({0} < {1}) && ({2} - {3}) <= {4}", s1, s2, s2, s1, f1);
                 case 3:
-                    if (flag)
+                    if (isPercent)
                         return string.Format("({0} < {1}) && ({2} - {3})/{4} >= {5}", s1, s2, s2, s1, s2, f1);
                     return string.Format("({0} < {1}) && ({2} - {3}) >= {4}", s1, s2, s2, s1, f1);
                 default:
