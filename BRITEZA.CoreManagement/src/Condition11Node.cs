@@ -103,9 +103,9 @@ namespace BRITEZA.CoreManagement
 				periodElem2 = (int) fp;
 			}
 			string elemString = GenerateIndexOrNumElement(this.element, this.dataType);
-			string maString1 = GenerateHHV_LLV_MAString(elemString, 0, this.firstPeriod,
+			string elemHHV = GenerateHHV_LLV_MAString(elemString, 0, this.firstPeriod,
 				this.secondPeriod);
-			string maString2 = GenerateHHV_LLV_MAString(elemString, 1, this.firstPeriod,
+			string elemLLV = GenerateHHV_LLV_MAString(elemString, 1, this.firstPeriod,
 				this.secondPeriod);
 			float tempPercent1 = 0.0f, tempPercent2 = 0.0f;
 			float.TryParse(percent1, out tempPercent1);          //字符串转换为float
@@ -114,8 +114,6 @@ namespace BRITEZA.CoreManagement
 			tempPercent1 /= 100.0f;
 			tempPercent2 /= 100.0f;
 			int span = GetSpan(periodElem1, periodElem2);       //Span
-			string elemHHV = maString1;
-			string elemLLV = maString2;
 			// Level = low + range × fraction, the range being the span's high and low. With llv 10,
 			// hhv 20 and Percent1 20, this is 10 + 10 × 0.2 = 12.
 			string upLimit = string.Format("{0} + ({1} - {2}) * {3}", elemLLV, elemHHV, elemLLV,
@@ -128,8 +126,7 @@ namespace BRITEZA.CoreManagement
 			string conditionString = string.Format("between({0}, {1}, {2})",
 				refElem, upLimit, downLimit);
 			// The condition must hold on every bar of the span.
-			string returnValueString = string.Format("all({0}, {1})", conditionString, span);
-			return returnValueString;
+			return string.Format("all({0}, {1})", conditionString, span);
 		}
 	}
 }
