@@ -39,15 +39,15 @@ namespace BRITEZA.CoreManagement
         /// Both overloads chain to the parameterless constructor, so DependentSellerDates is never
         /// null. The property is read-only, so add to the list rather than replace it.
         /// </summary>
-        public BuyerResult(long d) 
+        public BuyerResult(long date) 
             : this()
         {
-            BuyerDate = d;
+            BuyerDate = date;
         }
-        public BuyerResult(long d, float bprice)
-            : this(d)
+        public BuyerResult(long date, float price)
+            : this(date)
         {
-            BuyerPrice = bprice;
+            BuyerPrice = price;
         }
 
         /// <summary>

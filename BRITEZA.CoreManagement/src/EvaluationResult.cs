@@ -141,13 +141,13 @@ namespace BRITEZA.CoreManagement
         /// The lists are stored as given, not copied, and may be null here. The parameterless
         /// constructor creates empty ones instead.
         /// </summary>
-        public EvaluationResult(Evaluation eValuation,ProfitStatistic p, 
+        public EvaluationResult(Evaluation evaluation,ProfitStatistic statistic, 
                                 List<SignalGraghElement> sList, 
                                 EvaluationFeatures eFeature, 
                                 List<EvaluationStockInfo> stockList)
         {
-            ev = eValuation;
-            pst = p;
+            ev = evaluation;
+            pst = statistic;
             list = sList;
             ef = eFeature;
             eStockList = stockList;

@@ -21,10 +21,10 @@ namespace BRITEZA.CoreManagement
         /// cannot be part of a graph passed to BinaryFormatter.
         /// </summary>
         public SellerResult() { }
-        public SellerResult(long d, bool s, float price) 
+        public SellerResult(long date, bool success, float price) 
         {
-            date = d;
-            success = s;
+            this.date = date;
+            this.success = success;
             SellerPrice = price;
         }
     }
