@@ -189,11 +189,11 @@ namespace BRITEZA.CoreManagement
             // s2 is the reference the element is measured against, built from opType1 and the two
             // periods.
             string s2 = GenerateHHV_LLV_MAString(s1, opType1, firstPeriod, secondPeriod);
-            float f1 = 0;
+            float ratio = 0;
             // The percent is entered as a whole number and divided by 100, so "5" becomes 0.05. An
             // unparsable value becomes 0.
-            float.TryParse(percent, out f1);
-            f1 /= 100;
+            float.TryParse(percent, out ratio);
+            ratio /= 100;
             // Cases 0 and 1 require the element to be above the reference, with a relative gain
             // (s1 - s2) / s2 of at most or at least the ratio. Cases 2 and 3 require it to be
             // below, with a relative drop (s2 - s1) / s2. For example, s1 = 105, s2 = 100 and
@@ -202,13 +202,13 @@ namespace BRITEZA.CoreManagement
             switch(opType2)
             {
                 case 0:
-                    return string.Format("({0} > {1}) && ({2} - {3})/{4} <= {5}", s1, s2, s1, s2, s2, f1);
+                    return string.Format("({0} > {1}) && ({2} - {3})/{4} <= {5}", s1, s2, s1, s2, s2, ratio);
                 case 1:
-                    return string.Format("({0} > {1}) && ({2} - {3})/{4} >= {5}", s1, s2, s1, s2, s2, f1);
+                    return string.Format("({0} > {1}) && ({2} - {3})/{4} >= {5}", s1, s2, s1, s2, s2, ratio);
                 case 2:
-                    return string.Format("({0} < {1}) && ({2} - {3})/{4} <= {5}", s1, s2, s2, s1, s2, f1);
+                    return string.Format("({0} < {1}) && ({2} - {3})/{4} <= {5}", s1, s2, s2, s1, s2, ratio);
                 case 3:
-                    return string.Format("({0} < {1}) && ({2} - {3})/{4} >= {5}", s1, s2, s2, s1, s2, f1);
+                    return string.Format("({0} < {1}) && ({2} - {3})/{4} >= {5}", s1, s2, s2, s1, s2, ratio);
                 default:
                     return "";
             }

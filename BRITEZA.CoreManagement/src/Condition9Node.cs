@@ -169,11 +169,11 @@ namespace BRITEZA.CoreManagement
             bool isPercent = false;
             string s1 = GenerateIndexOrNumElement(element1, dataType);
             string s2 = GenerateIndexOrNumElement(element2, dataType);
-            float f1 = 0;
+            float compareValue = 0;
             // An unparsable value becomes 0.
-            float.TryParse(value,out f1);
+            float.TryParse(value,out compareValue);
             if (numorpercent == 1) isPercent = true;
-            if (isPercent) f1 /= 100;
+            if (isPercent) compareValue /= 100;
             
             // Cases 0 and 1 require element1 above element2, with (s1 - s2) at most or at least
             // the value. Cases 2 and 3 require element1 below element2, with (s2 - s1) compared
@@ -183,20 +183,20 @@ namespace BRITEZA.CoreManagement
             {
                 case 0:
                     if (isPercent)
-                        return string.Format("({0} > {1}) && ({2} - {3})/{4} <= {5}", s1, s2, s1, s2, s2, f1);
-                    return string.Format("({0} > {1}) && ({2} - {3}) <= {4}", s1, s2, s1, s2, f1);
+                        return string.Format("({0} > {1}) && ({2} - {3})/{4} <= {5}", s1, s2, s1, s2, s2, compareValue);
+                    return string.Format("({0} > {1}) && ({2} - {3}) <= {4}", s1, s2, s1, s2, compareValue);
                 case 1:
                     if (isPercent)
-                        return string.Format("({0} > {1}) && ({2} - {3})/{4} >= {5}", s1, s2, s1, s2, s2, f1);
-                    return string.Format("({0} > {1}) && ({2} - {3}) >= {4}", s1, s2, s1, s2, f1);
+                        return string.Format("({0} > {1}) && ({2} - {3})/{4} >= {5}", s1, s2, s1, s2, s2, compareValue);
+                    return string.Format("({0} > {1}) && ({2} - {3}) >= {4}", s1, s2, s1, s2, compareValue);
                 case 2:
                     if (isPercent)
-                        return string.Format("({0} < {1}) && ({2} - {3})/{4} <= {5}", s1, s2, s2, s1, s2, f1);
-                    return string.Format("({0} < {1}) && ({2} - {3}) <= {4}", s1, s2, s2, s1, f1);
+                        return string.Format("({0} < {1}) && ({2} - {3})/{4} <= {5}", s1, s2, s2, s1, s2, compareValue);
+                    return string.Format("({0} < {1}) && ({2} - {3}) <= {4}", s1, s2, s2, s1, compareValue);
                 case 3:
                     if (isPercent)
-                        return string.Format("({0} < {1}) && ({2} - {3})/{4} >= {5}", s1, s2, s2, s1, s2, f1);
-                    return string.Format("({0} < {1}) && ({2} - {3}) >= {4}", s1, s2, s2, s1, f1);
+                        return string.Format("({0} < {1}) && ({2} - {3})/{4} >= {5}", s1, s2, s2, s1, s2, compareValue);
+                    return string.Format("({0} < {1}) && ({2} - {3}) >= {4}", s1, s2, s2, s1, compareValue);
                 default:
                     return "";
             }
